@@ -30,7 +30,7 @@ namespace WebCtrl.UI.List
 		private Label lblCommandName;								//执行命令的标签
 		private Label lblOsName;									//操作系统的标签
 		private Label lblHand;										//手动输入地址的标签
-		private DataGrid dgdRelationDocument;						//关系文档展示列表
+		private System.Web.UI.WebControls.DataGrid dgdRelationDocument;						//关系文档展示列表
 		private HtmlInputText txtHand;								//手动输入的地址框
 		private CheckBox ckbHand;									//手动输入地址的复选框
 		private HtmlInputText txtSelectIDs;							//被选中项ID的集合
@@ -503,7 +503,7 @@ namespace WebCtrl.UI.List
 			HtmlTableRow trRelationDocList = new HtmlTableRow();
 			td = new HtmlTableCell();
 			td.Width = "100%";
-			dgdRelationDocument = new DataGrid();
+			dgdRelationDocument = new System.Web.UI.WebControls.DataGrid();
 			dgdRelationDocument.ID = this.ID + "_dgdRelationDocument";
 			dgdRelationDocument.AutoGenerateColumns = false;
 			dgdRelationDocument.Width = Unit.Parse("100%");

@@ -430,8 +430,7 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
                                   + ExpandBtnCollapsedFunction + ";\n";
                     }
                     script += "__aspxGrid.firstGroupIndentOffset = " + GetFirstGroupIndentOffset() + ";\n";
-                    if(ControlMode != ControlMode.ReportView)
-                        script += "__aspxGrid.controlMode = \"" + ControlMode + "\";\n";
+                    script += "__aspxGrid.controlMode = \"" + ControlMode + "\";\n";
                     // This array has one flag per row, plus an extra false after each data row
                     // when previews are shown, because the preview takes up its own table row. For
                     // example, one group row followed by two data rows with preview gives

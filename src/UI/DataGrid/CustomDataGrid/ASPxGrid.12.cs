@@ -322,7 +322,7 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid {
             if (Columns.Count > 0) {
                 if (processExistingColumns == ProcessExistingColumns.Cancel)
                     return 0;
-                if (processExistingColumns == ProcessExistingColumns.Clear) {
+                if (processExistingColumns == ProcessExistingColumns.Remove) {
                     Columns.Clear();
                 }
             }

@@ -7,9 +7,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using WebCtrl.UI.DataControl;
 using WebCtrl.UI.DataGrid.CustomDataGrid.Design;
-using WebCtrl.UI.DataGrid.CustomDataGrid.Interface;
 
 namespace WebCtrl.UI.DataGrid.CustomDataGrid {
 	public partial class ASPxGrid : WebControl, IPostBackEventHandler, INamingContainer {

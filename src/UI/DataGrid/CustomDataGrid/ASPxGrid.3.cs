@@ -709,7 +709,7 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
                 ViewState["selPagerIndex"] = value;
                 // Only the List pager shows the selected page index, so only that mode forces the
                 // child controls to be rebuilt.
-                if(this.PagerMode == PagerMode.List)
+                if(this.PagerMode == PagerMode.Custom)
                 {
                     childControlsCreated = false;
                 }

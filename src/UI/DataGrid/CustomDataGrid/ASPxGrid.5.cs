@@ -277,6 +277,15 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
 			return true;
 		}
 
+		private static bool CheckHeightUnit(ref Unit sampleHeight, Unit height)
+		{
+			if (height.IsEmpty || height.Type == UnitType.Percentage)
+				return true;
+			if (sampleHeight.IsEmpty)
+				sampleHeight = height;
+			return sampleHeight.Type == height.Type;
+		}
+
 		/// <summary>
 		/// Every part that adds to the height must use the same unit as the height, or percentages,
 		/// before pixel sums can be compared with it. The nested ifs reach true only when every

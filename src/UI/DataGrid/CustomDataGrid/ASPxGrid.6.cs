@@ -9,12 +9,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls; 
 using System.Web.UI.WebControls; 
 namespace WebCtrl.UI.DataGrid.CustomDataGrid { 
-	[ 
-	Description( "自定义DataGrid。" ), 
-	Designer("WebCtrl.UI.DataGrid.CustomDataGrid.Design.ASPxGridDesigner"), 
-	DefaultEvent("ItemCommand"), 
-	DefaultProperty("DataSource") 
-	] 
 	public partial class ASPxGrid : WebControl, IPostBackEventHandler, INamingContainer { 
 		/// <summary>
 		/// Initializes all columns of the DataGrid.
@@ -495,7 +489,7 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid {
 					int pageIndex = !this.childControlsRestored?this.CurrentPageIndex:(int)this.ViewState["_!PageIndex"];
 					// In slide mode the highlighted and centred page follows SelectPagerIndex
 					// instead of the current page index.
-					if (this.PagerMode == PagerMode.Slide) {
+					if (this.PagerMode == PagerMode.Custom) {
 						pageIndex = this.SelectPagerIndex ;
 					}
 					// Centre the page-number window on the current page: with 10 buttons and page

@@ -130,10 +130,10 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid {
 					}
 					newCell.Controls.Add(newDiv);
 					LiteralControl text1 = new LiteralControl();
-					text1.Text = this.ReplaceSpaces(text);
+					text1.Text = ReplaceSpaces(text);
 					newCell.Controls[0].Controls.Add(text1);
 				}
-				else newCell.Text = this.ReplaceSpaces(text);
+				else newCell.Text = ReplaceSpaces(text);
 				if(!section.Width.IsEmpty) {
 					newCell.Width = section.Width;
 				}
@@ -160,7 +160,7 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid {
 			int pageIndex;
 			if(childControlsRestored) pageIndex = (int)ViewState["_!PageIndex"];
 			else pageIndex = CurrentPageIndex;
-			if(PagerMode == PagerMode.NextPrev) return (pageIndex + 1).ToString();
+			if(PagerMode == PagerMode.Auto) return (pageIndex + 1).ToString();
 			return SelectPagerIndex.ToString();
 		}
 		internal string GetVisibleIntervalSectionText() {
@@ -178,7 +178,7 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid {
 				// returns a negative value.
 				if(lastVisible < 0) lastVisible = 0;
 			}
-			if(PagerMode == PagerMode.NextPrev) return (firstVisible + 1).ToString() + " - " + lastVisible.ToString();
+			if(PagerMode == PagerMode.Auto) return (firstVisible + 1).ToString() + " - " + lastVisible.ToString();
 			// Page-select mode numbers rows from the start of the selected page. For example, with
 			// SelectPagerIndex 2, PageSize 10 and 10 visible rows, the text is "21 - 30".
 			return (SelectPagerIndex*PageSize + 1).ToString() + " - " + (SelectPagerIndex*PageSize + lastVisible - firstVisible).ToString();
@@ -193,21 +193,21 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid {
 			int totalVisible;
 			if(childControlsRestored) totalVisible = (int)ViewState["_!TotalVisible"];
 			else totalVisible = this.visibleCount;
-			if(PagerMode == PagerMode.NextPrev) return totalVisible.ToString();
+			if(PagerMode == PagerMode.Auto) return totalVisible.ToString();
 			return TotalVisibleCountBySet.ToString();		
 		}
 		internal string GetTotalRowsSectionText() {
 			int totalRows;
 			if(childControlsRestored) totalRows = (int)ViewState["_!TotalRows"];
 			else totalRows = rows.Count;
-			if(PagerMode == PagerMode.NextPrev) return totalRows.ToString();
+			if(PagerMode == PagerMode.Auto) return totalRows.ToString();
 			return TotalVisibleCountBySet.ToString();		
 		}
 		internal string GetRecordCountSectionText() {
 			int recordCount;
 			if(childControlsRestored) recordCount = (int)ViewState["_!RecordCount"];
 			else recordCount = dataController.Count;
-			if(PagerMode == PagerMode.NextPrev) return recordCount.ToString();
+			if(PagerMode == PagerMode.Auto) return recordCount.ToString();
 			return TotalVisibleCountBySet.ToString();		
 		}
 

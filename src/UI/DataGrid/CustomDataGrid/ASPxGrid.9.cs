@@ -4,7 +4,6 @@ using System.Reflection;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using WebCtrl.UI.DataGrid.CustomDataGrid.Design;
-using WebCtrl.UI.IconMenu;
 
 namespace WebCtrl.UI.DataGrid.CustomDataGrid
 {
@@ -435,7 +434,7 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
 						break;
 				}
 				if(restoredFocusedRow != null) {
-					items[1] = restoredFocusedRow.SaveViewState();
+					items[1] = ((IStateManager)restoredFocusedRow).SaveViewState();
 				}
 				if(restoredExpandedRows == null) {
 					restoredExpandedRows = new RowArray();
@@ -461,10 +460,10 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
 				}
 			}
 			if(restoredFirstVisible != null) {
-				items[0] = restoredFirstVisible.SaveViewState();
+				items[0] = ((IStateManager)restoredFirstVisible).SaveViewState();
 			}			
 			if(restoredFocusedRow != null) {
-				items[1] = restoredFocusedRow.SaveViewState();
+				items[1] = ((IStateManager)restoredFocusedRow).SaveViewState();
 			}
 			object[] expandedRows = null;
 			// Expanded rows are not saved when expanding happens on the client side, so slot 2 is
@@ -472,14 +471,14 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
 			if(!IsClientSideExpanding() && restoredExpandedRows != null && restoredExpandedRows.Count > 0) {
 				expandedRows = new Object[restoredExpandedRows.Count];
 				for(int i = 0; i < restoredExpandedRows.Count; i++) {
-					expandedRows[i] = restoredExpandedRows[i].SaveViewState();
+					expandedRows[i] = ((IStateManager)restoredExpandedRows[i]).SaveViewState();
 				}
 			}
 			items[2] = expandedRows; 
 			if (fetchSelectedRows) {
 				object[] selectedRowsState = new Object[restoredSelectedRows.Count];
 				for (int i = 0; i < restoredSelectedRows.Count; i++) {
-					selectedRowsState[i] = restoredSelectedRows[i].SaveViewState();
+					selectedRowsState[i] = ((IStateManager)restoredSelectedRows[i]).SaveViewState();
 				}
 				items[3] = selectedRowsState;
 			} 
@@ -550,7 +549,7 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
 				object[] states3 = new object[2];
 				states3[0] = ((IStateManager)buttonBars).SaveViewState();
 				states3[1] = ((IStateManager)statusBars).SaveViewState();
-				object states4 = columnCollection != null?columnCollection.SaveViewState():null;
+				object states4 = columnCollection != null?((IStateManager)columnCollection).SaveViewState():null;
 				object states5 = SaveRowsState();
 				// The styles array is positional: index i matches CallStylePropertyGet(i), so
 				// GetAllStyles and that switch must list styles in the same order. A null style
@@ -569,7 +568,7 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
 				}
 				object states8 = null;
 				if(groupSummary != null) {
-					states8 = groupSummary.SaveViewState();
+					states8 = ((IStateManager)groupSummary).SaveViewState();
 				}
 		
 				return new object[] {baseState, states, states2, states3, states4,states5, states6, states7, states8};

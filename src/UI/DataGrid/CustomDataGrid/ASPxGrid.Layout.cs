@@ -600,21 +600,21 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
 		{
 			if(this.CssClassOptions.GroupPanelCssClass != "")
 				return this.CssClassOptions.GroupPanelCssClass;
-			return this.RemoveUnderline(this.RemoveColon(this.UniqueID)) + "GP";
+			return RemoveUnderline(RemoveColon(this.UniqueID)) + "GP";
 		}
 
 		internal string GetColumnHeaderStyleName()
 		{
 			if(this.CssClassOptions.ColumnHeaderCssClass != "")
 				return this.CssClassOptions.ColumnHeaderCssClass;
-			return this.RemoveUnderline(this.RemoveColon(this.UniqueID)) + "CH";
+			return RemoveUnderline(RemoveColon(this.UniqueID)) + "CH";
 		}		
 
 		internal string GetDraggingHeaderStyleName()
 		{
 			if(this.CssClassOptions.DraggingHeaderCssClass != "")
 				return this.CssClassOptions.DraggingHeaderCssClass;
-			return this.RemoveUnderline(this.RemoveColon(this.UniqueID)) + "DH";
+			return RemoveUnderline(RemoveColon(this.UniqueID)) + "DH";
 		}		
 
 		internal string GetHeaderCaptionNS4StyleName(Column column)
@@ -623,26 +623,26 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
 			// all internal columns by its GroupIndex. For example, with 5 internal columns and
 			// GroupIndex 1, the index is 6.
 			int index = this.internalColumns.IndexOf(column) >= 0 ? this.internalColumns.IndexOf(column) : this.internalColumns.Count + column.GroupIndex;
-			return this.RemoveUnderline(this.RemoveColon(this.UniqueID)) + "HCPTN" + index.ToString();
+			return RemoveUnderline(RemoveColon(this.UniqueID)) + "HCPTN" + index.ToString();
 		}
 
 		internal string GetColumnCellStyleName(int index)
 		{
 			if(this.CssClassOptions.ColumnCellCssClass != "")
 				return this.CssClassOptions.ColumnCellCssClass + index.ToString();
-			return this.RemoveUnderline(this.RemoveColon(this.UniqueID)) + "C" + index.ToString();
+			return RemoveUnderline(RemoveColon(this.UniqueID)) + "C" + index.ToString();
 		}
 
 		internal string GetColumnSearchEditorStyleName()
 		{
 			if(this.CssClassOptions.SearchEditCssClass != "")
 				return this.CssClassOptions.SearchEditCssClass;
-			return this.RemoveUnderline(this.RemoveColon(this.UniqueID)) + "SE";
+			return RemoveUnderline(RemoveColon(this.UniqueID)) + "SE";
 		}
 
 		internal string GetColumnAlternatingCellNS4StyleName(int index)
 		{
-			return this.RemoveUnderline(this.RemoveColon(this.UniqueID)) + "CA" + index.ToString();
+			return RemoveUnderline(RemoveColon(this.UniqueID)) + "CA" + index.ToString();
 		}
 	}
 }

@@ -7,7 +7,6 @@ using System.Web.SessionState;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using WebCtrl.UI.Navigation;
 
 #endregion
 
@@ -240,14 +239,14 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
         {
             // Only one Toolbar and only one Pager are allowed; other button bar types may repeat.
             // The bar being checked is skipped so it can be checked again after it is added.
-            if (type == ButtonBarType.Toolbar || type == ButtonBarType.Pager)
+            if (type == ButtonBarType.Navigator || type == ButtonBarType.Pager)
                 for (int i = 0; i < bars.Count; i++)
                     if ((bars[i] as ButtonBar).ButtonBarType == type && bars[i] != bar)
                         throw new HttpException(string.Format("The collection of ButtonBars can contain only one bar of type {0}.", type));
         }
         internal void CheckStatusBarType(StatusBar bar, StatusBarType type)
         {
-            if (type == StatusBarType.Global)
+            if (type == StatusBarType.Regular)
                 for (int i = 0; i < bars.Count; i++)
                     if ((bars[i] as StatusBar).StatusBarType == type && bars[i] != bar)
                         throw new HttpException(string.Format("The collection of StatusBars can contain only one bar of type {0}.", type));

@@ -1,7 +1,5 @@
 namespace WebCtrl.UI.DataGrid.CustomDataGrid {
 	using System;
-	using BaseDevExpress.Utils;
-	using Items;
 	using System.Web.UI;
 	using System.Web.UI.WebControls;
 	using System.ComponentModel;

@@ -19,9 +19,4 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
 	public delegate void HeaderClickEventHandler(object source, HeaderClickEventArgs e);
 	public delegate void HeaderDragEndEventHandler(object source, HeaderDragEndEventArgs e);
 	public delegate void InitializeNewDataSourceItemEventHandler(object source, InitializeNewDataSourceItemEventArgs e);
-	public delegate void ItemCommandEventHandler(object source, ItemCommandEventArgs e);
-	/// <summary>
-	/// Uses the parameter name sender where the others use source.
-	/// </summary>
-	public delegate void ItemEventHandler(object sender, ItemEventArgs e);
 }

@@ -213,7 +213,7 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid {
 			if (owner != null && owner.GroupSummary.ActiveCount > 0) {
 				bool isFirstItem = true;
 				for (int i = 0; i < owner.GroupSummary.Count; i++) {
-					if (owner.GroupSummary[i].SummaryType != SummaryType.None && owner.GroupSummary[i].ShowInColumn == null) {
+					if (owner.GroupSummary[i].SummaryType != SummaryItemType.None && owner.GroupSummary[i].ShowInColumn == null) {
 						text += isFirstItem ? " " : ", ";
 						text += owner.GroupSummary[i].GetDisplayText(SummaryValues[i], true);
 						isFirstItem = false;

@@ -486,7 +486,7 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
 							// Hover is added only when the current mode's header button is a real
 							// button (not Empty), so placeholder headers do not highlight.
 							if(owner.LayoutOptions.HotTrack && owner.Enabled && this.owner.Browser.browserType != BrowserType.Netscape4 &&
-								(HeaderPanelButton != RowButton.Empty && owner.ControlMode == ControlMode.Normal ||
+								(HeaderPanelButton != RowButton.Empty && owner.ControlMode == ControlMode.Browse ||
 								EditHeaderPanelButton != RowButton.Empty && owner.IsEditingMode()))
 							{
 								Color bkColor = owner.LayoutOptions.FlatStyle ? owner.RowBtnHotTrackBackColor : owner.BrightBtnBorder;

@@ -12,7 +12,6 @@ namespace WebCtrl.UI.Report.TreeReport
 	using System.Xml;
 	using System.Configuration;
 	using WebCtrl;
-	using WebCtrl.UI.TreeView;
 
 	/// <summary>
 	/// UCTreeReport 的摘要说明。
