@@ -12,7 +12,7 @@ namespace WebCtrl.Tests
 	/// The example site run in-process through ASP.NET: a copy of example/ in a temporary folder,
 	/// with this assembly and WebCtrl.dll in its bin.
 	/// </summary>
-	public static class Site
+	public static partial class Site
 	{
 		static Host host;
 		public static string Folder;
