@@ -1,0 +1,1 @@
+// WebCtrlCommon: script shared by the controls. UCPager registers it and calls nothing in it.
