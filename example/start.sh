@@ -8,6 +8,8 @@ fcgi=$((port + 1000))
 dotnet build "$site/../src/WebCtrl.csproj" -c Release -o "$site/bin" -nologo -v q
 bash "$site/config.sh"
 run=$(mktemp -d)
+# nginx's workers (not root) keep large request bodies, such as uploads, under $run.
+chmod 755 "$run"
 sed -e "s#@SITE@#$site#g" -e "s#@RUN@#$run#g" -e "s#@PORT@#$port#g" -e "s#@FCGI@#$fcgi#g" "$site/nginx.conf" > "$run/nginx.conf"
 export MONO_IOMAP=all
 fastcgi-mono-server4 /applications=/:"$site" /socket=tcp:127.0.0.1:$fcgi > "$run/fastcgi.log" 2>&1 &

@@ -1234,7 +1234,6 @@ namespace WebCtrl.UI.List
 				{
 					//Web地址
 					string sWebPath = fileFilePost.Value;
-					sWebPath = this.Page.Server.UrlEncode(sWebPath);
 					rdd = nSaveToDataTableOfRelDocDetail(RelationType,SelectPersonFlag,fileFilePost.Value,sWebPath);
 				}
 			}
@@ -1244,7 +1243,6 @@ namespace WebCtrl.UI.List
 				{
 					//Web地址
 					string sWebPath = txtHand.Value;
-					sWebPath = this.Page.Server.UrlEncode(sWebPath);
 					rdd = nSaveToDataTableOfRelDocDetail(RelationType,SelectPersonFlag,txtHand.Value,sWebPath);
 				}
 			}
