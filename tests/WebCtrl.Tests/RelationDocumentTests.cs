@@ -15,7 +15,7 @@ namespace WebCtrl.Tests
 			string html = Site.GetForUpload("RelationDocument.aspx");
 			Assert.Contains(">Plan</a>", html);
 
-			html = Site.PostFile("RelationDocument.aspx", html, PutIn, "docs_fileFilePost", "C:\\Docs\\notes.txt", "some notes");
+			html = Site.PostMultipart("RelationDocument.aspx", html, PutIn, "docs_fileFilePost", "C:\\Docs\\notes.txt", "some notes");
 			string today = DateTime.Now.ToString("yyyy年MM月dd日");
 			Assert.Contains(">notes</a></td><td>Ann</td><td>" + today + "</td>", html);
 			string folder = Path.Combine(Site.Folder, "PublicPage", "Upload", DateTime.Now.ToString("yyyy年"), "Document");
@@ -25,15 +25,15 @@ namespace WebCtrl.Tests
 			Assert.Contains("href = '/PublicPage/Upload/" + Uri.EscapeDataString(DateTime.Now.ToString("yyyy年")).ToLower() + "%5cDocument%5c" + Path.GetFileName(saved[0]) + "'", html);
 
 			// An empty submit (no file, box not ticked) adds nothing.
-			html = Site.PostFile("RelationDocument.aspx", html, PutIn, "docs_fileFilePost", "", "");
+			html = Site.PostMultipart("RelationDocument.aspx", html, PutIn, "docs_fileFilePost", "", "");
 			Assert.DoesNotContain("docs_ckbItem3", html);
 
 			// With the hand-entry box ticked, an address without "://" adds nothing; a web address is listed as it is.
 			Dictionary<string, string> hand = new Dictionary<string, string>(PutIn) { { "docs_ckbHand", "on" }, { "docs_txtHand", "guide.pdf" } };
-			html = Site.PostFile("RelationDocument.aspx", html, hand, "docs_fileFilePost", "", "");
+			html = Site.PostMultipart("RelationDocument.aspx", html, hand, "docs_fileFilePost", "", "");
 			Assert.DoesNotContain("docs_ckbItem3", html);
 			hand["docs_txtHand"] = "https://example.org/guide.pdf";
-			html = Site.PostFile("RelationDocument.aspx", html, hand, "docs_fileFilePost", "", "");
+			html = Site.PostMultipart("RelationDocument.aspx", html, hand, "docs_fileFilePost", "", "");
 			Assert.Contains("<a href = 'https://example.org/guide.pdf' target='_blank'>https://example.org/guide.pdf</a>", html);
 			Assert.Contains("docs_ckbItem3", html);
 		}

@@ -8,8 +8,9 @@ using System.Web.Hosting;
 namespace WebCtrl.Tests
 {
 	/// <summary>
-	/// Forms with a file box post multipart/form-data: a second in-process host on the same site
-	/// folder reads pages and posts them that way. A page read from it is posted back to it.
+	/// Forms with a file box post multipart/form-data, and rows of fields post a name more than once: a
+	/// second in-process host on the same site folder reads pages and posts them that way. A page read
+	/// from it is posted back to it.
 	/// </summary>
 	public static partial class Site
 	{
@@ -34,17 +35,21 @@ namespace WebCtrl.Tests
 			return Upload.Process(page, null, null);
 		}
 
-		/// <summary>Posts the form of html as multipart/form-data, with fields set over its inputs and, unless fileName is null, one file in fileField.</summary>
-		public static string PostFile(string page, string html, IDictionary<string, string> fields, string fileField, string fileName, string fileText)
+		/// <summary>
+		/// Posts the form of html as multipart/form-data, with fields (a name may come more than once) set over
+		/// its inputs and, unless fileField is null, one file in fileField.
+		/// </summary>
+		public static string PostMultipart(string page, string html, IEnumerable<KeyValuePair<string, string>> fields, string fileField = null, string fileName = "", string fileText = "")
 		{
-			Dictionary<string, string> form = Inputs(html);
-			foreach (KeyValuePair<string, string> field in fields)
-				form[field.Key] = field.Value;
+			List<KeyValuePair<string, string>> form = new List<KeyValuePair<string, string>>(fields);
+			foreach (KeyValuePair<string, string> input in Inputs(html))
+				if (!form.Exists(field => field.Key == input.Key)) form.Add(input);
 			string boundary = "----WebCtrlTests" + Guid.NewGuid().ToString("N");
 			StringBuilder body = new StringBuilder();
 			foreach (KeyValuePair<string, string> field in form)
 				body.Append("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + field.Key + "\"\r\n\r\n" + field.Value + "\r\n");
-			body.Append("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + fileField + "\"; filename=\"" + fileName + "\"\r\nContent-Type: text/plain\r\n\r\n" + fileText + "\r\n");
+			if (fileField != null)
+				body.Append("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + fileField + "\"; filename=\"" + fileName + "\"\r\nContent-Type: text/plain\r\n\r\n" + fileText + "\r\n");
 			body.Append("--" + boundary + "--\r\n");
 			return Upload.Process(page, "multipart/form-data; boundary=" + boundary, body.ToString());
 		}
