@@ -1,0 +1,26 @@
+<%@ Page Language="C#" %>
+<%@ Register TagPrefix="wc" Namespace="WebCtrl.UI.Text" Assembly="WebCtrl" %>
+<script runat="server">
+	void Page_Load(object sender, EventArgs e)
+	{
+		if (IsPostBack)
+			lblResult.Text = Server.HtmlEncode("Posted: numAmount.Text=" + numAmount.Text + "; numCount.Text=" + numCount.Text + "; numRate.Text=" + numRate.Text);
+		else
+			numAmount.Text = "1234567.5";
+	}
+</script>
+<html>
+<head><title>Text boxes</title></head>
+<body>
+<form id="form1" runat="server">
+<h3>NumTextBox</h3>
+<table>
+<tr><td>Amount (Decimal, Digit 2, thousands separators)</td><td><wc:NumTextBox id="numAmount" runat="server" /></td></tr>
+<tr><td>Count (Integer, thousands separators)</td><td><wc:NumTextBox id="numCount" runat="server" TextType="Integer" EnabledDigit="false" /></td></tr>
+<tr><td>Rate (Decimal, Digit 3, no separators)</td><td><wc:NumTextBox id="numRate" runat="server" Digit="3" IsDivideOfThousand="false" /></td></tr>
+</table>
+<asp:Button id="btnPost" runat="server" Text="Post" />
+<p><asp:Label id="lblResult" runat="server" /></p>
+</form>
+</body>
+</html>
