@@ -27,7 +27,6 @@ namespace WebCtrl.Tests
 
 		// Types into each box as a user would (keyup after the text, then blur) and notes the box's value.
 		const string Typing = @"
-var out = [];
 function type(id, text) {
 	var o = document.getElementById(id);
 	o.value = text;
@@ -42,13 +41,11 @@ type('numAmount', '12ab3.4.5');
 type('numAmount', '1,2,3,4');
 type('numCount', '-98765.4x');
 type('numRate', '1234.5678');
-type('numRate', '3.');
-document.body.insertAdjacentHTML('beforeend', '<pre id=out>' + out.join('\n') + '</pre>');";
+type('numRate', '3.');";
 
 		[Fact]
 		public void NumTextBoxRefusesWhatIsNoNumberAndCutsTheDigits()
 		{
-			string dom = Site.Browse(Site.Get("TextBoxes.aspx"), Typing);
 			Assert.Equal(new[] {
 				"numAmount:1234567|1234567|1,234,567",
 				"numAmount:-1234.5678|-1234.5678|-1,234.56",
@@ -57,7 +54,7 @@ document.body.insertAdjacentHTML('beforeend', '<pre id=out>' + out.join('\n') + 
 				"numCount:-98765.4x|-987654|-987,654",
 				"numRate:1234.5678|1234.5678|1234.567",
 				"numRate:3.|3.|3" },
-				Regex.Match(dom, "<pre id=\"out\">(.*?)</pre>", RegexOptions.Singleline).Groups[1].Value.Split('\n'));
+				Site.Browse(Site.Get("TextBoxes.aspx"), Typing));
 		}
 	}
 }

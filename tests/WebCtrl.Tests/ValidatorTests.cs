@@ -1,4 +1,3 @@
-using System.Text.RegularExpressions;
 using Xunit;
 
 namespace WebCtrl.Tests
@@ -7,7 +6,7 @@ namespace WebCtrl.Tests
 	{
 		// Fills the form, clicks Save and notes what the click did: the alert, or the submit.
 		const string Check = @"
-var said = [], out = [];
+var said = [];
 window.alert = function (m) { said.push(m); };
 document.forms[0].addEventListener('submit', function (e) { e.preventDefault(); said.push('submit'); });
 var good = {txtName:'Ann', txtAge:'1,200', txtMail:'a@b.cn', txtPrice:'-12.5', txtBorn:'2024-02-29 08:30', txtCode:'AB-123', txtNote:'hello'};
@@ -27,14 +26,12 @@ tryWith('txtBorn', '2023-02-29');
 tryWith('txtCode', 'A1-123');
 tryWith('txtNote', 'hi');
 tryWith('txtNote', 'hello world!');
-tryWith('txtAge', '');
-document.body.insertAdjacentHTML('beforeend', '<pre id=out>' + out.join('\n') + '</pre>');";
+tryWith('txtAge', '');";
 
 		[Fact]
 		public void SaveIsStoppedByTheFirstRuleThatFails()
 		{
-			string dom = Site.Browse(Site.Get("Validator.aspx"), Check);
-			string[] results = Regex.Match(dom, "<pre id=\"out\">(.*?)</pre>", RegexOptions.Singleline).Groups[1].Value.Split('\n');
+			string[] results = Site.Browse(Site.Get("Validator.aspx"), Check);
 			Assert.Equal(new[] {
 				"all good=submit",
 				"txtName=Please enter a name.",
