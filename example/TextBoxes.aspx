@@ -4,7 +4,8 @@
 	void Page_Load(object sender, EventArgs e)
 	{
 		if (IsPostBack)
-			lblResult.Text = Server.HtmlEncode("Posted: numAmount.Text=" + numAmount.Text + "; numCount.Text=" + numCount.Text + "; numRate.Text=" + numRate.Text);
+			lblResult.Text = Server.HtmlEncode("Posted: numAmount.Text=" + numAmount.Text + "; numCount.Text=" + numCount.Text + "; numRate.Text=" + numRate.Text
+				+ "; dateDay.Text=" + dateDay.Text + "; dateMonth.Text=" + dateMonth.Text + "; dateYear.Text=" + dateYear.Text);
 		else
 			numAmount.Text = "1234567.5";
 	}
@@ -18,6 +19,12 @@
 <tr><td>Amount (Decimal, Digit 2, thousands separators)</td><td><wc:NumTextBox id="numAmount" runat="server" /></td></tr>
 <tr><td>Count (Integer, thousands separators)</td><td><wc:NumTextBox id="numCount" runat="server" TextType="Integer" EnabledDigit="false" /></td></tr>
 <tr><td>Rate (Decimal, Digit 3, no separators)</td><td><wc:NumTextBox id="numRate" runat="server" Digit="3" IsDivideOfThousand="false" /></td></tr>
+</table>
+<h3>TimeTextBox: the button opens a calendar; a wrong date is refused on leaving the box</h3>
+<table>
+<tr><td>Day (IsPrompt: says why)</td><td><wc:TimeTextBox id="dateDay" runat="server" IsPrompt="true" /></td></tr>
+<tr><td>Month</td><td><wc:TimeTextBox id="dateMonth" runat="server" TimeType="Month" Text="2024-05-17" /></td></tr>
+<tr><td>Year</td><td><wc:TimeTextBox id="dateYear" runat="server" TimeType="Year" /></td></tr>
 </table>
 <asp:Button id="btnPost" runat="server" Text="Post" />
 <p><asp:Label id="lblResult" runat="server" /></p>

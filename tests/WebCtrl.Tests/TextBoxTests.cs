@@ -56,5 +56,77 @@ type('numRate', '3.');";
 				"numRate:3.|3.|3" },
 				Site.Browse(Site.Get("TextBoxes.aspx"), Typing));
 		}
+
+		[Fact]
+		public void TimeTextBoxCutsTheDateToItsTypeAndReadsThePostedDate()
+		{
+			string html = Site.Get("TextBoxes.aspx");
+			Assert.Equal("2024-05", Value(html, "dateMonth"));
+			Assert.Contains("fPopUpCalendarDlg(dateDay, 0 );return false;", html);
+
+			html = Site.Post("TextBoxes.aspx", html, new Dictionary<string, string> {
+				{ "dateDay", "2024-02-29" }, { "dateMonth", "2025-07" }, { "dateYear", "2099" }, { "btnPost", "Post" } });
+			Assert.Contains("dateDay.Text=2024-02-29; dateMonth.Text=2025-07; dateYear.Text=2099", html);
+		}
+
+		// Leaves each date box with a value in it, as a user would, and notes what the check left there and said.
+		const string Leaving = @"
+var said = '';
+window.alert = function (m) { said = m; };
+function leave(id, text) {
+	var o = document.getElementById(id);
+	o.value = text;
+	said = '';
+	o.dispatchEvent(new Event('blur'));
+	out.push(id + ':' + text + '|' + o.value + '|' + said);
+}
+leave('dateDay', '2024-02-29');
+leave('dateDay', '2023-02-29');
+leave('dateDay', '2100-02-29');
+leave('dateDay', '2023-4-31');
+leave('dateDay', '2024-05');
+leave('dateMonth', '2024-5-17');
+leave('dateMonth', '2024-13');
+leave('dateYear', '2024-05-17');
+leave('dateYear', '1929');";
+
+		[Fact]
+		public void TimeTextBoxRefusesAWrongDateOnLeavingTheBox()
+		{
+			Assert.Equal(new[] {
+				"dateDay:2024-02-29|2024-02-29|",
+				"dateDay:2023-02-29||2023-02-29 is not a date of the form yyyy-mm-dd (years 1930 to 2099).",
+				"dateDay:2100-02-29||2100-02-29 is not a date of the form yyyy-mm-dd (years 1930 to 2099).",
+				"dateDay:2023-4-31||2023-4-31 is not a date of the form yyyy-mm-dd (years 1930 to 2099).",
+				"dateDay:2024-05||2024-05 is not a date of the form yyyy-mm-dd (years 1930 to 2099).",
+				"dateMonth:2024-5-17|2024-5|",
+				"dateMonth:2024-13||",
+				"dateYear:2024-05-17|2024|",
+				"dateYear:1929||" },
+				Site.Browse(Site.Get("TextBoxes.aspx"), Leaving));
+		}
+
+		// The calendar page as the button opens it (no query: today's month, day type); its opener takes the picked day.
+		const string Picking = @"
+window.onload = null;
+window.opener = { fSetCalendarDate: function (s) { out.push(s); } };
+window.close = function () { out.push('closed'); };
+fShowCalendar();
+document.getElementById('selYear').value = '2023';
+document.getElementById('selMonth').value = '2';
+fDrawDays();
+out.push(document.querySelectorAll('td.day').length);
+document.getElementById('selYear').value = '2024';
+fDrawDays();
+document.querySelectorAll('td.day')[28].click();";
+
+		[Fact]
+		public void TheCalendarPicksADayIntoTheBox()
+		{
+			Site.Get("TextBoxes.aspx");
+			string page = System.IO.File.ReadAllText(System.IO.Path.Combine(Site.Folder, "PublicPage", "JS", "time.htm"));
+			Assert.Equal(new[] { "28", "2024-02-29", "closed" },
+				Site.Browse(page.Replace("src=\"time.js\"", "src=\"PublicPage/JS/time.js\""), Picking));
+		}
 	}
 }
