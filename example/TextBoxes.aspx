@@ -5,7 +5,8 @@
 	{
 		if (IsPostBack)
 			lblResult.Text = Server.HtmlEncode("Posted: numAmount.Text=" + numAmount.Text + "; numCount.Text=" + numCount.Text + "; numRate.Text=" + numRate.Text
-				+ "; dateDay.Text=" + dateDay.Text + "; dateMonth.Text=" + dateMonth.Text + "; dateYear.Text=" + dateYear.Text);
+				+ "; dateDay.Text=" + dateDay.Text + "; dateMonth.Text=" + dateMonth.Text + "; dateYear.Text=" + dateYear.Text
+				+ "; popPerson.Text=" + popPerson.Text + "; popPerson.Value=" + popPerson.Value);
 		else
 			numAmount.Text = "1234567.5";
 	}
@@ -26,6 +27,11 @@
 <tr><td>Month</td><td><wc:TimeTextBox id="dateMonth" runat="server" TimeType="Month" Text="2024-05-17" /></td></tr>
 <tr><td>Year</td><td><wc:TimeTextBox id="dateYear" runat="server" TimeType="Year" /></td></tr>
 </table>
+<h3>PopTextBox: the button opens PopPick.htm, which fills the text and the hidden value</h3>
+<wc:PopTextBox id="popPerson" runat="server" Width="200" Url="PopPick.htm" PopPara="dept=Sales" PopWidth="300" PopHeight="200" onPopClose="popPicked()" />
+<span id="popNote"></span>
+<script>function popPicked() { document.getElementById("popNote").innerHTML = "picked"; }</script>
+<br />
 <asp:Button id="btnPost" runat="server" Text="Post" />
 <p><asp:Label id="lblResult" runat="server" /></p>
 </form>

@@ -128,5 +128,29 @@ document.querySelectorAll('td.day')[28].click();";
 			Assert.Equal(new[] { "28", "2024-02-29", "closed" },
 				Site.Browse(page.Replace("src=\"time.js\"", "src=\"PublicPage/JS/time.js\""), Picking));
 		}
+
+		[Fact]
+		public void PopTextBoxReadsThePickedTextAndValue()
+		{
+			string html = Site.Get("TextBoxes.aspx");
+			html = Site.Post("TextBoxes.aspx", html, new Dictionary<string, string> {
+				{ "popPerson_Text", "Bob" }, { "popPerson_Value", "102" }, { "btnPost", "Post" } });
+			Assert.Contains("popPerson.Text=Bob; popPerson.Value=102", html);
+			Assert.Equal("102", Value(html, "popPerson_Value"));
+		}
+
+		// Clicks the button (the picking page's window noted, not opened), then picks as PopPick.htm does.
+		const string Popping = @"
+window.open = function (url, name, features) { out.push(url + ' ' + features); };
+document.getElementById('popPerson_btnPopSelect').click();
+PopSelectReturn('Bob', '102');
+out.push(document.getElementById('popPerson_Text').value + ' ' + document.getElementById('popPerson_Value').value + ' ' + document.getElementById('popNote').innerHTML);";
+
+		[Fact]
+		public void PopTextBoxOpensItsPageWithPopParaAndTakesThePick()
+		{
+			Assert.Equal(new[] { "PopPick.htm?dept=Sales width=300,height=200,resizable=yes,scrollbars=yes", "Bob 102 picked" },
+				Site.Browse(Site.Get("TextBoxes.aspx"), Popping));
+		}
 	}
 }
