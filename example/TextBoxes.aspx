@@ -1,6 +1,38 @@
 <%@ Page Language="C#" %>
 <%@ Register TagPrefix="wc" Namespace="WebCtrl.UI.Text" Assembly="WebCtrl" %>
+<%@ Import Namespace="System.Data" %>
+<%@ Import Namespace="webCtrl" %>
 <script runat="server">
+	// BaseEdit's markup for each InputUiType, and for each data type of Text. It is shown, not
+	// put live on the page: its handlers (focusMe, blurMe, ...) belong to an IE behaviour file.
+	string Edits()
+	{
+		DataTable list = new DataTable();
+		list.Columns.Add("Code");
+		list.Columns.Add("Name");
+		list.Rows.Add(new object[] { "1", "One" });
+		list.Rows.Add(new object[] { "2", "Two" });
+		BaseEdit edit = new BaseEdit();
+		string html = "";
+		foreach (eInputUiType ui in Enum.GetValues(typeof(eInputUiType)))
+			foreach (eInputDataType type in Enum.GetValues(typeof(eInputDataType)))
+			{
+				if (ui != eInputUiType.Text && type != eInputDataType.String) continue;
+				edit.Reset();
+				edit.InputId = "edit" + ui + type;
+				edit.InputUiType = ui;
+				edit.InputDataType = type;
+				edit.Text = type == eInputDataType.Number ? "12.5" : type == eInputDataType.Date ? "2024-05-17" : "abc";
+				edit.Scale = 2;
+				edit.Min = "0";
+				edit.Max = "100";
+				edit.Value = "2";
+				edit.SetListData(list);
+				html += "<tr><td>" + ui + " " + type + "</td><td><code>" + Server.HtmlEncode(edit.GenOutput()) + "</code></td></tr>";
+			}
+		return html;
+	}
+
 	void Page_Load(object sender, EventArgs e)
 	{
 		if (IsPostBack)
@@ -32,6 +64,8 @@
 <span id="popNote"></span>
 <script>function popPicked() { document.getElementById("popNote").innerHTML = "picked"; }</script>
 <br />
+<h3>BaseEdit.GenOutput(): the markup for each InputUiType</h3>
+<table border="1"><%= Edits() %></table>
 <asp:Button id="btnPost" runat="server" Text="Post" />
 <p><asp:Label id="lblResult" runat="server" /></p>
 </form>
