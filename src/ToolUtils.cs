@@ -39,10 +39,7 @@ namespace WebCtrl
         {
             Regex reg = new Regex(REGEXDATE);
             Match m = reg.Match(text);
-            // Every regex match exposes 4 groups, so the Success check is what actually rejects
-            // text. An unmatched string has empty groups, and Convert.ToInt32 of an empty string
-            // throws rather than returning false.
-            if (m.Groups.Count != 4)
+            if (!m.Success)
                 return false;
             int year = Convert.ToInt32(m.Groups[1].Value);
             if (year < 1) return false;
@@ -52,8 +49,8 @@ namespace WebCtrl
             if (day < 1) return false;
             if (month == 2)
             {
-                // Leap years use only the divisible-by-4 rule, so 1900-02-29 is accepted.
-                if (year % 4 == 0)
+                // Gregorian leap years: 2000-02-29 is a date, 1900-02-29 is not.
+                if ((year % 4 == 0 && year % 100 != 0) || year % 400 == 0)
                     return day < 30;
                 else
                     return day < 29;
