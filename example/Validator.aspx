@@ -31,7 +31,7 @@
 <h3>SubmitValidator: Save checks every rule in the browser first</h3>
 <table>
 <tr><td>Name (NotNull)</td><td><asp:TextBox id="txtName" runat="server" /></td></tr>
-<tr><td>Age (Integer)</td><td><asp:TextBox id="txtAge" runat="server" /></td></tr>
+<tr><td>Age (Integer; and 18 or more, by UseValidationFunction)</td><td><asp:TextBox id="txtAge" runat="server" /></td></tr>
 <tr><td>Mail (Customer: a regular expression)</td><td><asp:TextBox id="txtMail" runat="server" /></td></tr>
 <tr><td>Price (Decimal)</td><td><asp:TextBox id="txtPrice" runat="server" /></td></tr>
 <tr><td>Born (DateTime)</td><td><asp:TextBox id="txtBorn" runat="server" /></td></tr>
@@ -41,7 +41,11 @@
 <asp:Button id="btnSave" runat="server" Text="Save" />
 <asp:Button id="btnOther" runat="server" Text="Save without checks" />
 <p><asp:Label id="lblResult" runat="server" /></p>
-<wc:SubmitValidator id="valString" runat="server" WakenValidation="btnSave"
+<script>
+// UseValidationFunction: "" lets the submit go on, anything else is the message that stops it.
+function checkAge() { return parseInt(document.getElementById("txtAge").value.replace(/,/g, ""), 10) < 18 ? "Age must be 18 or more." : ""; }
+</script>
+<wc:SubmitValidator id="valString" runat="server" WakenValidation="btnSave" UseValidationFunction="checkAge"
 	ValidatorEntityString="[[txtName;Name;;1;Please enter a name.]|[txtAge;Age;;2]|[txtMail;Mail;^\w+@\w+(\.\w+)+$;0;Mail is not an address.]]" />
 <wc:SubmitValidator id="valCollection" runat="server" ValidatorUseType="Collection" />
 <wc:SubmitValidator id="valXml" runat="server" />

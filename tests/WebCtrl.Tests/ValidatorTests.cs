@@ -26,7 +26,8 @@ tryWith('txtBorn', '2023-02-29');
 tryWith('txtCode', 'A1-123');
 tryWith('txtNote', 'hi');
 tryWith('txtNote', 'hello world!');
-tryWith('txtAge', '');";
+tryWith('txtAge', '');
+tryWith('txtAge', '17');";
 
 		[Fact]
 		public void SaveIsStoppedByTheFirstRuleThatFails()
@@ -42,7 +43,8 @@ tryWith('txtAge', '');";
 				"txtCode=Code does not fit its mask.",
 				"txtNote=Note is too short.",
 				"txtNote=Note is too long.",
-				"txtAge=submit" }, results);
+				"txtAge=submit",
+				"txtAge=Age must be 18 or more." }, results);
 		}
 	}
 }
