@@ -1,1 +1,9 @@
-// WebCtrlCommon: script shared by the controls. UCPager registers it and calls nothing in it.
+/* Helpers shared by the controls' scripts. */
+
+/* Drops from an input's value what reg matches; the value is set only when that changes it, so the caret stays put otherwise. */
+function WebCtrl_RemoveChars(o, reg)
+{
+	var s = o.value.replace(reg, "");
+	if (s != o.value)
+		o.value = s;
+}
