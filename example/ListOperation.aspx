@@ -35,7 +35,7 @@
 	}
 </script>
 <html>
-<head><meta charset="utf-8" /><title>ListOperation</title></head>
+<head><title>ListOperation</title></head>
 <body>
 <form id="form1" runat="server">
 <p>Edit a line, type into the empty last line to add one, delete or move lines, then Save.</p>

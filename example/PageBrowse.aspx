@@ -36,7 +36,7 @@
 	}
 </script>
 <html>
-<head><meta charset="utf-8" /><title>PageBrowse</title></head>
+<head><title>PageBrowse</title></head>
 <body>
 <form id="form1" runat="server">
 <asp:DataGrid id="grid" runat="server" BorderWidth="1" CellPadding="3" />

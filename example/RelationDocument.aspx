@@ -48,7 +48,7 @@
 	}
 </script>
 <html>
-<head><meta charset="utf-8" /><title>RelationDocument</title></head>
+<head><title>RelationDocument</title></head>
 <body>
 <form id="form1" runat="server">
 <p>Choose a file (or tick the box and type a web address) and press the blank button right of the box to attach it; tick rows and press the blank button after it to delete them. Save lists what the page would store.</p>

@@ -15,7 +15,7 @@
 	}
 </script>
 <html>
-<head><meta charset="utf-8" /><title>UCPager</title></head>
+<head><title>UCPager</title></head>
 <body>
 <form id="form1" runat="server">
 <p>250 records, 10 a page, links in blocks of 5.</p>
