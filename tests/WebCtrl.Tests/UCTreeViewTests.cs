@@ -1,0 +1,76 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Xml;
+using Xunit;
+
+// Site starts its one ASP.NET host on first use, with no lock: the test classes run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace WebCtrl.Tests
+{
+	public class UCTreeViewTests
+	{
+		static XmlDocument Xml(string page, string file)
+		{
+			XmlDocument doc = new XmlDocument();
+			doc.Load(Path.Combine(Site.Folder, "DDLXmlFile", page, file));
+			return doc;
+		}
+
+		static XmlElement Node(XmlDocument main, string value)
+		{
+			return (XmlElement)main.SelectSingleNode("/TreeTable/TreeNode[@NodeID='" + value + "']");
+		}
+
+		[Fact]
+		public void WritesTheNodesWithTheirLinesAndStartsTheTree()
+		{
+			string html = Site.Get("UCTreeView.aspx");
+
+			Assert.Contains("treeNav = new UCTreeView('treeNav', 'treeNav', 'treeNav', '', null,  '/DDLXmlFile/uctreeview_aspx/treeNavuctreeview_aspx.xml?", html);
+			Assert.Contains("treeNav.LoadChildNode('treeNav_htmltabrow', true );", html);
+			Assert.True(File.Exists(Path.Combine(Site.Folder, "PublicPage", "JS", "UCTreeViewScript.js")));
+			Assert.True(File.Exists(Path.Combine(Site.Folder, "Images", "WebCtrl", "TPlus.gif")));
+			XmlDocument main = Xml("uctreeview_aspx", "treeNavuctreeview_aspx_Main.xml");
+			Assert.Equal("1", main.DocumentElement.GetAttribute("ExpandLevel"));
+			// Gala: under Apple, which has a later sibling, under Fruit, which has one too.
+			Assert.Equal("Gala", Node(main, "3").GetAttribute("TextFieldValue"));
+			Assert.Equal("2", Node(main, "3").GetAttribute("ParentID"));
+			Assert.Equal("11", Node(main, "3").GetAttribute("NextNodeFlag"));
+			// Saw: under Tools, the last root.
+			Assert.Equal("0", Node(main, "7").GetAttribute("NextNodeFlag"));
+		}
+
+		[Fact]
+		public void PostsBackTheTickedBoxesAndKeepsThem()
+		{
+			string html = Site.Get("UCTreeView.aspx");
+			Assert.Equal("true", ((XmlElement)Xml("uctreeview_aspx", "treeNavuctreeview_aspx_Common.xml").DocumentElement.FirstChild).GetAttribute("ShowCheckBox"));
+
+			html = Site.Post("UCTreeView.aspx", html, new Dictionary<string, string> { { "treeNav", "1,2,4" }, { "treeCmd", "" } });
+
+			Assert.Contains("treeNav checked: 1,2,4;", html);
+			Assert.Contains("<input id ='treeNav' type = hidden name ='treeNav' value ='1,2,4'>", html);
+			Assert.Contains("treeCmd checked: ;", html);
+		}
+
+		[Fact]
+		public void PostsBackTheClickedNodeAndItsUrl()
+		{
+			string html = Site.Get("UCTreeView.aspx");
+			XmlElement common = (XmlElement)Xml("uctreeview_aspx", "treeNavuctreeview_aspx_Common.xml").DocumentElement.FirstChild;
+			Assert.Equal("Navigate", common.GetAttribute("NodeOperation"));
+			Assert.Equal("AllNode", common.GetAttribute("OpPosition"));
+			Assert.Equal("Kind=thing", Node(Xml("uctreeview_aspx", "treeNavuctreeview_aspx_Main.xml"), "6").GetAttribute("ParaNavigate"));
+			XmlElement command = (XmlElement)Xml("uctreeview_aspx", "treeCmductreeview_aspx_Common.xml").DocumentElement.FirstChild;
+			Assert.Equal("EndNode", command.GetAttribute("OpPosition"));
+			Assert.Equal("__doPostBack('treeCmd','')", command.GetAttribute("CommandName"));
+
+			html = Site.PostBack("UCTreeView.aspx", html, "treeCmd", "", new Dictionary<string, string> {
+				{ "treeNav_SelectedValue", "6" }, { "treeNav_SelectedNavigateUrl", "Default.aspx?Kind=thing" }, { "treeCmd_SelectedValue", "7" } });
+
+			Assert.Contains("treeNav checked: ; selected: 6; url: Default.aspx?Kind=thing | treeCmd checked: ; selected: 7", html);
+			Assert.Contains("name ='treeNav_SelectedValue' value ='6'", html);
+		}
+	}
+}
