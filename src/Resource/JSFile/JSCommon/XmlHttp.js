@@ -374,7 +374,7 @@ UCTreeViewBase.prototype.Select = function(oRow)
 {
     if (this.oSelectedRow)
     {
-        this.oSelectedRow.style.backgroundColor = '';
+        this.oSelectedRow.style.backgroundColor = this.oSelectedRow.getAttribute('BgColor') || '';
     }
     this.oSelectedRow = oRow;
     oRow.style.backgroundColor = this.sSelectedColor;
@@ -445,6 +445,6 @@ function UCTreeView_Hover(oRow, bOver)
     var oTree = oGetUCTree(oRow);
     if (oRow != oTree.oSelectedRow)
     {
-        oRow.style.backgroundColor = bOver ? oTree.sHoverColor : '';
+        oRow.style.backgroundColor = bOver ? oTree.sHoverColor : oRow.getAttribute('BgColor') || '';
     }
 }
