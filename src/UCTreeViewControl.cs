@@ -379,6 +379,15 @@ namespace WebCtrl
 				nSaveXmlOfMain(tabDataSource );
 			
 				nSaveXmlOfLayer(dtDataSourceCopy );
+
+				// 保存下拉列的数据
+				for (int i = 0 ; i < TreeViewColumns.Count ; i ++)
+				{
+					if ( TreeViewColumns[i] is DropDownListColumnAttribute )
+					{
+						nSaveDDLXml((DropDownListColumnAttribute)TreeViewColumns[i], TreeViewColumns[i].TextField);
+					}
+				}
 			}
 
 
@@ -693,6 +702,11 @@ namespace WebCtrl
 						XmlAttribute		changedCommandNameAttribute = xmlTreeDoc.CreateAttribute("ChangeCommandName");
 						changedCommandNameAttribute.Value = relationColumnAttribute.ChangedCommandName;
 						xmlElement.Attributes.Append(changedCommandNameAttribute);
+
+						// 关联的父级列：其选定值筛选本列的下拉数据
+						XmlAttribute parentColumnAttribute = xmlTreeDoc.CreateAttribute("ParentColumn");
+						parentColumnAttribute.Value = relationColumnAttribute.ParentColumnTextField;
+						xmlElement.Attributes.Append(parentColumnAttribute);
 						
 						break ;
 

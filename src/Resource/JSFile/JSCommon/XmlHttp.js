@@ -210,7 +210,7 @@ UCTreeViewBase.prototype.OpenRows = function(oRow, nLevel)
         {
             this.Expand(aRow[i], bOpen);
         }
-        if (bOpen)
+        if (bOpen || aRow[i].getAttribute('loaded') == 'true')
         {
             this.OpenRows(aRow[i], nLevel);
         }
