@@ -7,13 +7,6 @@ namespace WebCtrl.Tests
 {
 	public class UCTreeViewAdvancedTests
 	{
-		static XmlDocument Xml(string file)
-		{
-			XmlDocument doc = new XmlDocument();
-			doc.Load(Path.Combine(Site.Folder, "DDLXmlFile", "uctreeviewadvanced_aspx", "treeuctreeviewadvanced_aspx" + file));
-			return doc;
-		}
-
 		static string Values(XmlDocument layer, string column)
 		{
 			List<string> values = new List<string>();
@@ -31,13 +24,13 @@ namespace WebCtrl.Tests
 			Assert.Contains("tree.ColumnCollection = ['Name','Amount'];", html);
 			Assert.Contains("<b>Stock by place</b>", html);
 			Assert.Contains("value ='All places'", html);
-			XmlElement storeB = (XmlElement)Xml("_Main.xml").SelectSingleNode("/TreeTable/TreeNode[@NodeID='4']");
+			XmlElement storeB = (XmlElement)Site.DDLXml("uctreeviewadvanced_aspx", "treeuctreeviewadvanced_aspx_Main.xml").SelectSingleNode("/TreeTable/TreeNode[@NodeID='4']");
 			Assert.Equal("2", storeB.GetAttribute("UCLayer"));
 			Assert.Equal("1", storeB.GetAttribute("ControlChecked"));
-			Assert.Equal("North,South", Values(Xml("_Layer1.xml"), "Name"));
-			Assert.Equal("1200000,300000,2500", Values(Xml("_Layer2.xml"), "Amount"));
-			Assert.Equal("Store A,Store B", Values(Xml("_Layer3.xml"), "Name"));
-			XmlDocument common = Xml("_Common.xml");
+			Assert.Equal("North,South", Values(Site.DDLXml("uctreeviewadvanced_aspx", "treeuctreeviewadvanced_aspx_Layer1.xml"), "Name"));
+			Assert.Equal("1200000,300000,2500", Values(Site.DDLXml("uctreeviewadvanced_aspx", "treeuctreeviewadvanced_aspx_Layer2.xml"), "Amount"));
+			Assert.Equal("Store A,Store B", Values(Site.DDLXml("uctreeviewadvanced_aspx", "treeuctreeviewadvanced_aspx_Layer3.xml"), "Name"));
+			XmlDocument common = Site.DDLXml("uctreeviewadvanced_aspx", "treeuctreeviewadvanced_aspx_Common.xml");
 			Assert.Equal("true", ((XmlElement)common.SelectSingleNode("//ColumnNode/Name")).GetAttribute("ShowCheckBox"));
 			Assert.Equal("None", ((XmlElement)common.SelectSingleNode("//ColumnNode/Amount")).GetAttribute("NodeOperation"));
 			Assert.Equal("Default.aspx?level=2", ((XmlElement)common.SelectSingleNode("//LayerTotal[@UCLayer='2']")).GetAttribute("NavigateUrl"));
@@ -46,6 +39,20 @@ namespace WebCtrl.Tests
 				{ "tree", "1,2,3,5" }, { "tree_SelectedValue", "3" }, { "tree_SelectedNavigateUrl", "Default.aspx?level=2" } });
 
 			Assert.Contains("checked: 1,2,3,5; selected: 3; url: Default.aspx?level=2", html);
+		}
+
+		[Fact]
+		public void DrawsTheColumnsAndLocksTheFixedBoxInTheBrowser()
+		{
+			string dom = Site.Browse("UCTreeViewAdvanced.aspx", "document.querySelector('#tree_2 .uctv_expand').click();"
+				+ "document.querySelector('#tree_1 .uctv_check').click();"
+				+ "document.body.setAttribute('ticks', Array.from(document.querySelectorAll('.uctv_check')).map(b => (b.checked ? 1 : 0) + (b.disabled ? 'L' : '')).join(''));");
+
+			Assert.Matches("id=\"tree_1\"[^>]*bgcolor=\"#ffffe0\"", dom);
+			Assert.Matches("(?s)id=\"tree_2\"[^>]*>.*?<span class=\"uctv_text\" column=\"Name\"[^>]*>Oslo</span>.*?<span class=\"uctv_text\" column=\"Amount\"[^>]*>1,200,000</span>", dom);
+			Assert.Matches("(?s)id=\"tree_4\"[^>]*>.*?/Images/WebCtrl/I.gif.*?/Images/WebCtrl/I.gif.*?/Images/WebCtrl/L.gif", dom);
+			// North, Oslo, Store A, Store B (locked), Bergen, South, Rome: ticking North ticks its children but Store B.
+			Assert.Contains("ticks=\"1110L100\"", dom);
 		}
 	}
 }

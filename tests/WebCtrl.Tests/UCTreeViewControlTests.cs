@@ -7,13 +7,6 @@ namespace WebCtrl.Tests
 {
 	public class UCTreeViewControlTests
 	{
-		static XmlDocument Xml(string file)
-		{
-			XmlDocument doc = new XmlDocument();
-			doc.Load(Path.Combine(Site.Folder, "DDLXmlFile", "uctreeviewcontrol_aspx", "treeuctreeviewcontrol_aspx" + file));
-			return doc;
-		}
-
 		static string Column(XmlDocument common, string column, string attribute)
 		{
 			return ((XmlElement)common.SelectSingleNode("//ColumnNode/" + column)).GetAttribute(attribute);
@@ -25,7 +18,7 @@ namespace WebCtrl.Tests
 			string html = Site.Get("UCTreeViewControl.aspx");
 
 			Assert.Contains("tree.ColumnCollection = ['Name','Qty','Link','Act','Btn','Country','City'];", html);
-			XmlDocument common = Xml("_Common.xml");
+			XmlDocument common = Site.DDLXml("uctreeviewcontrol_aspx", "treeuctreeviewcontrol_aspx_Common.xml");
 			Assert.Equal("True", Column(common, "Qty", "IsEdit"));
 			Assert.Equal("Navigate", Column(common, "Link", "NodeOperation"));
 			Assert.Equal("NodeID,Name", Column(common, "Link", "ParaNavigate"));
@@ -34,8 +27,8 @@ namespace WebCtrl.Tests
 			Assert.Equal("ButtonColumnAttribute", Column(common, "Btn", "ColumnType"));
 			Assert.Equal("Country", Column(common, "City", "ParentColumn"));
 			// The drop-down data: saved for both drop-down columns, with the field the relation filters on.
-			Assert.Equal(2, Xml("DDL_Country.xml").SelectNodes("/DataTable/DataRow").Count);
-			XmlElement milan = (XmlElement)Xml("DDL_City.xml").SelectSingleNode("/DataTable/DataRow[DataValueField='MIL']");
+			Assert.Equal(2, Site.DDLXml("uctreeviewcontrol_aspx", "treeuctreeviewcontrol_aspxDDL_Country.xml").SelectNodes("/DataTable/DataRow").Count);
+			XmlElement milan = (XmlElement)Site.DDLXml("uctreeviewcontrol_aspx", "treeuctreeviewcontrol_aspxDDL_City.xml").SelectSingleNode("/DataTable/DataRow[DataValueField='MIL']");
 			Assert.Equal("Milan", milan["DataTextField"].InnerText);
 			Assert.Equal("IT", milan["Country"].InnerText);
 
@@ -54,6 +47,22 @@ namespace WebCtrl.Tests
 			Assert.Contains("tree_ExpandLayer(2)' style = 'width:20px;cursor:hand'>3</font>", html);
 			Assert.DoesNotContain("tree_ExpandLayer(3)", html);
 			Assert.True(File.Exists(Path.Combine(Site.Folder, "PublicPage", "JS", "UCTreeViewOtherLayer.js")));
+		}
+
+		[Fact]
+		public void OpensToTheLevelChosenInTheTitleInTheBrowser()
+		{
+			string dom = Site.Browse("UCTreeViewControl.aspx", "tree_ExpandLayer(2);"
+				+ "document.body.setAttribute('level3', document.getElementById('tree_3').style.display + '|' + document.getElementById('tree_2').getAttribute('imagetype'));"
+				+ "tree_ExpandLayer(0);"
+				+ "document.body.setAttribute('level1', document.getElementById('tree_3').style.display + '|' + document.getElementById('tree_2').style.display + '|' + document.getElementById('tree_5').style.display);");
+
+			Assert.Contains("level3=\"|TMinus\"", dom);
+			Assert.Contains("level1=\"none|none|\"", dom);
+			// The row of each type of column, named as nReceiveData reads them.
+			Assert.Matches("(?s)id=\"tree_3\"[^>]*>.*?<input type=\"text\" name=\"tree_Qty_3\" value=\"4\"", dom);
+			Assert.Matches("<select name=\"tree_City_3\"[^>]*><option value=\"ROM\" selected=\"\">Rome</option>\\s*<option value=\"MIL\">Milan</option>\\s*</select>", dom);
+			Assert.Matches("<input type=\"button\" value=\"note\" command=\"document.getElementById", dom);
 		}
 	}
 }
