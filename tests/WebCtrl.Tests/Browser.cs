@@ -19,9 +19,17 @@ namespace WebCtrl.Tests
 			File.WriteAllText(file, html.Replace("src=\"/PublicPage/js/", "src=\"PublicPage/JS/")
 				.Replace("</body>", "<script>var out = [];" + script
 				+ "document.body.insertAdjacentHTML('beforeend', '<pre id=out>' + out.join('\\n') + '</pre>');</script></body>"));
+			string dom = DumpDom("file://" + file);
+			return Regex.Match(dom, "<pre id=\"out\">(.*?)</pre>", RegexOptions.Singleline).Groups[1].Value.Split('\n');
+		}
+
+		/// <summary>The DOM of url after headless Chromium loaded it and ran its scripts.</summary>
+		public static string DumpDom(string url)
+		{
+			string profile = Path.Combine(Path.GetTempPath(), "webctrl-chromium-" + Guid.NewGuid().ToString("N"));
 			ProcessStartInfo start = new ProcessStartInfo("chromium", "--headless --no-sandbox --disable-gpu --no-first-run"
 				+ " --disable-background-networking --disable-component-update --disable-sync"
-				+ " --user-data-dir=" + Path.Combine(Folder, name) + " --dump-dom file://" + file);
+				+ " --user-data-dir=" + profile + " --dump-dom \"" + url + "\"");
 			start.UseShellExecute = false;
 			start.RedirectStandardOutput = true;
 			start.RedirectStandardError = true;
@@ -31,7 +39,8 @@ namespace WebCtrl.Tests
 				chromium.BeginErrorReadLine();
 				string dom = chromium.StandardOutput.ReadToEnd();
 				chromium.WaitForExit();
-				return Regex.Match(dom, "<pre id=\"out\">(.*?)</pre>", RegexOptions.Singleline).Groups[1].Value.Split('\n');
+				Directory.Delete(profile, true);
+				return dom;
 			}
 		}
 	}

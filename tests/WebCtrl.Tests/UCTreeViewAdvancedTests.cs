@@ -44,7 +44,7 @@ namespace WebCtrl.Tests
 		[Fact]
 		public void DrawsTheColumnsAndLocksTheFixedBoxInTheBrowser()
 		{
-			string dom = Site.Browse("UCTreeViewAdvanced.aspx", "document.querySelector('#tree_2 .uctv_expand').click();"
+			string dom = Site.BrowseServed("UCTreeViewAdvanced.aspx", "document.querySelector('#tree_2 .uctv_expand').click();"
 				+ "document.querySelector('#tree_1 .uctv_check').click();"
 				+ "document.body.setAttribute('ticks', Array.from(document.querySelectorAll('.uctv_check')).map(b => (b.checked ? 1 : 0) + (b.disabled ? 'L' : '')).join(''));");
 

@@ -52,7 +52,7 @@ namespace WebCtrl.Tests
 		[Fact]
 		public void OpensToTheLevelChosenInTheTitleInTheBrowser()
 		{
-			string dom = Site.Browse("UCTreeViewControl.aspx", "tree_ExpandLayer(2);"
+			string dom = Site.BrowseServed("UCTreeViewControl.aspx", "tree_ExpandLayer(2);"
 				+ "document.body.setAttribute('level3', document.getElementById('tree_3').style.display + '|' + document.getElementById('tree_2').getAttribute('imagetype'));"
 				+ "tree_ExpandLayer(0);"
 				+ "document.body.setAttribute('level1', document.getElementById('tree_3').style.display + '|' + document.getElementById('tree_2').style.display + '|' + document.getElementById('tree_5').style.display);");

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -26,26 +25,12 @@ namespace WebCtrl.Tests
 		}
 
 		/// <summary>
-		/// The DOM of page after Chromium loaded it and ran script (put at the end of the page's
-		/// body, as the clicks of a user).
+		/// The DOM of page after Chromium loaded it from the served site and ran script (put at the
+		/// end of the page's body, as the clicks of a user).
 		/// </summary>
-		public static string Browse(string page, string script)
+		public static string BrowseServed(string page, string script)
 		{
-			string url = Serve() + page;
-			string profile = Path.Combine(Path.GetTempPath(), "webctrl-chromium-" + Guid.NewGuid().ToString("N"));
-			ProcessStartInfo start = new ProcessStartInfo("chromium", "--headless --no-sandbox --disable-gpu --no-first-run --disable-background-networking --disable-component-update --disable-sync --user-data-dir=" + profile + " --dump-dom \"" + url + "?script=" + Uri.EscapeDataString(script) + "\"");
-			start.UseShellExecute = false;
-			start.RedirectStandardOutput = true;
-			start.RedirectStandardError = true;
-			using (Process chromium = Process.Start(start))
-			{
-				chromium.ErrorDataReceived += delegate { };
-				chromium.BeginErrorReadLine();
-				string dom = chromium.StandardOutput.ReadToEnd();
-				chromium.WaitForExit();
-				Directory.Delete(profile, true);
-				return dom;
-			}
+			return DumpDom(Serve() + page + "?script=" + Uri.EscapeDataString(script));
 		}
 
 		/// <summary>Serves the site's folder, and its pages through the ASP.NET host; gives the base URL.</summary>

@@ -3,9 +3,6 @@ using System.IO;
 using System.Xml;
 using Xunit;
 
-// Site starts its one ASP.NET host on first use, with no lock: the test classes run one after another.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace WebCtrl.Tests
 {
 	public class UCTreeViewTests
@@ -69,7 +66,7 @@ namespace WebCtrl.Tests
 		[Fact]
 		public void DrawsTheRowsWithLinesAndTicksInTheBrowser()
 		{
-			string dom = Site.Browse("UCTreeView.aspx", "document.querySelector('#treeNav_2 .uctv_check').click();"
+			string dom = Site.BrowseServed("UCTreeView.aspx", "document.querySelector('#treeNav_2 .uctv_check').click();"
 				+ "document.body.setAttribute('ticks', Array.from(document.querySelectorAll('#form1 .uctv_check')).map(b => b.checked ? 1 : 0).join(''));");
 
 			// Open to level 1: Fruit, Apple, Pear, Tools, Saw; Apple's children not loaded yet.
