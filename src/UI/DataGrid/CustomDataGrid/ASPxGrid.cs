@@ -103,7 +103,7 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
         #endregion
 
         private int visibleCount, actualVisibleCount;
-        private ArrayList cellLessItemTypes;
+        private ArrayList cellLessItemTypes = new ArrayList();
 
         #region	gif images
         private string img1x1;
