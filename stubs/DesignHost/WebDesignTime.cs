@@ -34,7 +34,6 @@ namespace DesignHost
 			Patch(typeof(TemplatedControlDesigner), "Initialize", "Initialize", typeof(IComponent));
 			Patch(typeof(ControlDesigner), "OnComponentChanged", "Nothing", changed);
 			Patch(typeof(TemplatedControlDesigner), "OnComponentChanged", "Nothing", changed);
-			Patch(typeof(HtmlControlDesigner), "OnBindingsCollectionChanged", "Nothing", typeof(string));
 			Patch(typeof(ControlDesigner), "OnBindingsCollectionChanged", "Nothing", typeof(string));
 			Patch(typeof(HtmlControlDesigner), "get_DataBindings", "DataBindings", none);
 			Patch(typeof(ControlDesigner), "GetDesignTimeHtml", "GetDesignTimeHtml", none);
