@@ -889,7 +889,7 @@ namespace WebCtrl
 					sCalendar += "				<td " + "style='width:" + sGetUnit(unitWidthOfEachDay) + ";height:" + sGetUnit(this.EveryDateHeight) + ";'  "  + "class =" + "'"  + this.TableCssClass + "'" + ">\n";
                     // The div id holds ClientID plus the long date text. The scroll buttons and
                     // the scroll scripts rebuild the same id from the same date string.
-                    sCalendar += "					<div " + "style='width:100%;height:100%;overflow:hidden' " + "id = '" + this.ClientID + "_div" + dtCurrent.ToLongDateString() + "'" + " >\n";
+                    sCalendar += "					<div " + "style='width:100%;height:" + sGetUnit(this.EveryDateHeight) + ";overflow:hidden' " + "id = '" + this.ClientID + "_div" + dtCurrent.ToLongDateString() + "'" + " >\n";
                     sCalendar += "						<script>" + this.ClientID + "_LoadContentByXml('" + dtCurrent.ToLongDateString() + "');</script>\n";
 					sCalendar += "					</div>\n";
 					sCalendar += "				</td>\n";
@@ -951,7 +951,7 @@ namespace WebCtrl
 					{
 						sCalendar += "			<td " + "style='width:" + sGetUnit(unitWidthOfEachDay) + ";height:" + sGetUnit(this.EveryDateHeight) + ";' " + "align = center  " + "class =" + "'"  + this.TableCssClass + "'" + ">\n";
 						DateTime dtCurrent = (DateTime)dtCalendar.Rows[nRows * ColumnNumber + j]["dtShowDate"];
-                        sCalendar += "					<div " + "style='width:100%;height:100%;overflow:hidden' " + "id = '" + this.ClientID + "_div" + dtCurrent.ToLongDateString() + "'" + " >\n";
+                        sCalendar += "					<div " + "style='width:100%;height:" + sGetUnit(this.EveryDateHeight) + ";overflow:hidden' " + "id = '" + this.ClientID + "_div" + dtCurrent.ToLongDateString() + "'" + " >\n";
                         sCalendar += "						<script>" + this.ClientID + "_LoadContentByXml('" + dtCurrent.ToLongDateString() + "');</script>\n";
 						sCalendar += "					</div>\n";
 						sCalendar += "			</td>\n";
