@@ -40,9 +40,7 @@ namespace WebCtrl.Tests
 
 			html = Site.PostBack("UCCalendarView.aspx", html, "calWeek", day);
 			Assert.Contains("DateTimeClick: " + day, html);
-			MatchCollection shown = Days(html, "calWeek");
-			Assert.Equal(1, shown.Count);
-			Assert.Equal(day, shown[0].Groups[1].Value);
+			Assert.Equal(day, ((Match)Assert.Single(Days(html, "calWeek"))).Groups[1].Value);
 			Assert.DoesNotContain("__doPostBack('calWeek'", html);
 		}
 	}

@@ -398,7 +398,7 @@ namespace WebCtrl.UI.MenuDict
 		{
 			// Images, CSS and XSL are written out before any markup, because the script refers to
 			// them by path.
-			ToolUtils.SaveAllResource("MenuDict","Image0");
+			ToolUtils.SaveAllResource("MenuDict","Image");
 			ToolUtils.SaveResource("Css", "Style","MenuDictTree.css");
 			ToolUtils.SaveResource("XmlFile", "XmlFile","MenuDictTreeStyle.xsl");
 
