@@ -1,0 +1,128 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Xunit;
+
+namespace WebCtrl.Tests
+{
+	/// <summary>
+	/// The in-process site's folder served as start.sh serves it (fastcgi-mono-server4 behind
+	/// nginx, stubs/ at /stubs/), for pages whose result is built in the browser.
+	/// </summary>
+	public class ServedSite : IDisposable
+	{
+		readonly Process fastcgi, nginx;
+		readonly string run = Path.Combine(Path.GetTempPath(), "webctrl-run-" + Guid.NewGuid().ToString("N"));
+		public readonly string Url;
+
+		public ServedSite()
+		{
+			Site.Get("Default.aspx");
+			string repo = Path.GetFullPath(Path.Combine(SourceFolder(), "../.."));
+			int port = FreePort(), fcgi = FreePort();
+			Directory.CreateDirectory(run);
+			File.WriteAllText(Path.Combine(run, "nginx.conf"), File.ReadAllText(Path.Combine(repo, "example/nginx.conf"))
+				.Replace("@SITE@/../stubs/", repo + "/stubs/").Replace("@SITE@", Site.Folder).Replace("@RUN@", run)
+				.Replace("@PORT@", port.ToString()).Replace("@FCGI@", fcgi.ToString()));
+			ProcessStartInfo info = new ProcessStartInfo("fastcgi-mono-server4", "/applications=/:" + Site.Folder + " /socket=tcp:127.0.0.1:" + fcgi);
+			info.UseShellExecute = false;
+			info.EnvironmentVariables["MONO_IOMAP"] = "all";
+			fastcgi = Process.Start(info);
+			nginx = Process.Start(new ProcessStartInfo("nginx", "-c " + run + "/nginx.conf -p " + run) { UseShellExecute = false });
+			Url = "http://127.0.0.1:" + port + "/";
+			for (int i = 0; i < 60; i++)
+			{
+				try { new WebClient().DownloadString(Url + "Default.aspx"); return; }
+				catch (WebException) { Thread.Sleep(1000); }
+			}
+		}
+
+		static int FreePort()
+		{
+			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			return port;
+		}
+
+		static string SourceFolder([System.Runtime.CompilerServices.CallerFilePath] string file = "")
+		{
+			return Path.GetDirectoryName(file);
+		}
+
+		/// <summary>The page's DOM after headless Chromium has loaded it and run its scripts.</summary>
+		public string Dom(string page)
+		{
+			ProcessStartInfo info = new ProcessStartInfo("chromium", "--headless --no-sandbox --disable-gpu --no-first-run --disable-background-networking " +
+				"--disable-component-update --disable-sync --user-data-dir=" + run + "/chromium --dump-dom " + Url + page);
+			info.UseShellExecute = false;
+			info.RedirectStandardOutput = true;
+			info.RedirectStandardError = true;
+			using (Process chromium = Process.Start(info))
+			{
+				chromium.BeginErrorReadLine();
+				string dom = chromium.StandardOutput.ReadToEnd();
+				chromium.WaitForExit();
+				return dom;
+			}
+		}
+
+		public void Dispose()
+		{
+			foreach (Process process in new Process[] { nginx, fastcgi })
+			{
+				process.Kill();
+				process.WaitForExit();
+			}
+			Directory.Delete(run, true);
+		}
+	}
+
+	public class BrowserTests : IClassFixture<ServedSite>
+	{
+		readonly ServedSite site;
+
+		public BrowserTests(ServedSite site)
+		{
+			this.site = site;
+		}
+
+		[Fact]
+		public void CalendarShowsTheEntriesOfEachDay()
+		{
+			string dom = site.Dom("UCCalendarView.aspx");
+			string today = Regex.Match(dom, "id=\"calWeek_div" + DateTime.Today.ToLongDateString() + "\">.*?</div>", RegexOptions.Singleline).Value;
+			Assert.Equal(8, Regex.Matches(today, "Task \\d of today").Count);
+			Assert.Contains("Meeting &lt;b&gt;&amp; lunch&lt;/b&gt;", dom);
+		}
+
+		[Fact]
+		public void MenuIsBuiltWithTheDefaultEntrySelected()
+		{
+			string dom = site.Dom("MenuDictTree.aspx");
+			MatchCollection rows = Regex.Matches(dom, "<tr menuvalue=\"([^\"]*)\"[^>]*>(.*?)</tr>", RegexOptions.Singleline);
+			Assert.Equal(5, rows.Count);
+			Assert.Equal("12", rows[2].Groups[1].Value);
+			Assert.Matches("(?s)class=\"MenuItem MenuLevel3 MenuSelected\".*Merging grid", rows[3].Groups[2].Value);
+			Assert.DoesNotContain("display: none", rows[3].Value);
+		}
+
+		[Fact]
+		public void ReportRowsAreBuiltOpenToExpandLevel()
+		{
+			string dom = site.Dom("UCTreeReport.aspx");
+			string fix = Regex.Match(dom, "id=\"report_ContainFix\".*?</table>", RegexOptions.Singleline).Value;
+			string other = Regex.Match(dom, "id=\"report_Contain\".*?</table>", RegexOptions.Singleline).Value;
+			Assert.Equal(7, Regex.Matches(fix, "<tr nodevalue=").Count);
+			Assert.Matches("(?s)<tr nodevalue=\"11\" style=\"height:22px;[^\"]*\">.*?Plus.gif[^>]*>Harbour office</td>.*?N1</td>", fix);
+			Assert.Contains("<tr nodevalue=\"111\" style=\"display:none\">", fix);
+			Assert.Matches("(?s)<tr nodevalue=\"1\" [^>]*>.*?2,500,000</td>.*?1,300,000.5</td>", other);
+			Assert.Contains("color:red;\">1,200,000</td>", other);
+		}
+	}
+}
