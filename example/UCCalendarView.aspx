@@ -22,6 +22,8 @@
 			calendar.XmlDirectory = ResolveUrl("~/DDLXmlFile");
 			calendar.DataSource = table;
 		}
+		calDay.CurrentDate = today;
+		calDay.DataSource = ResolveUrl("~/DDLXmlFile/calWeek.xml");
 	}
 
 	void Day_Click(object sender, EventArgs e)
@@ -43,6 +45,9 @@
 <h3>Month, 7 columns</h3>
 <wc:UCCalendarView id="calMonth" runat="server" CalendarType="Month" ColumnNumber="7" ShowDateType="Day"
 	Width="900px" Height="400px" EveryDateHeight="60px" DataDateField="EntryDate" DataTextField="Entry" />
+<h3>Day, its entries read from the URL of an XML file in the same form</h3>
+<wc:UCCalendarView id="calDay" runat="server" CalendarType="Day" ShowDateType="YearAndMonthAndDay"
+	Width="300px" Height="150px" EveryDateHeight="110px" DataDateField="EntryDate" DataTextField="Entry" />
 </form>
 </body>
 </html>

@@ -96,8 +96,11 @@ namespace WebCtrl.Tests
 		public void CalendarShowsTheEntriesOfEachDay()
 		{
 			string dom = site.Dom("UCCalendarView.aspx");
-			string today = Regex.Match(dom, "id=\"calWeek_div" + DateTime.Today.ToLongDateString() + "\">.*?</div>", RegexOptions.Singleline).Value;
-			Assert.Equal(8, Regex.Matches(today, "Task \\d of today").Count);
+			foreach (string calendar in new string[] { "calWeek", "calDay" })
+			{
+				string today = Regex.Match(dom, "id=\"" + calendar + "_div" + DateTime.Today.ToLongDateString() + "\">.*?</div>", RegexOptions.Singleline).Value;
+				Assert.Equal(8, Regex.Matches(today, "Task \\d of today").Count);
+			}
 			Assert.Contains("Meeting &lt;b&gt;&amp; lunch&lt;/b&gt;", dom);
 		}
 
