@@ -21,7 +21,7 @@
 </script>
 <!DOCTYPE html>
 <html>
-<head><meta charset="utf-8"><title>MenuDictTree</title></head>
+<head><title>MenuDictTree</title></head>
 <body>
 <form id="form1" runat="server">
 <iframe name="pageFrame" style="float:right;width:75%;height:500px"></iframe>

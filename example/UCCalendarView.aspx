@@ -33,7 +33,7 @@
 </script>
 <!DOCTYPE html>
 <html>
-<head><meta charset="utf-8"><title>UCCalendarView</title>
+<head><title>UCCalendarView</title>
 <script src="/stubs/ActiveXObject.js"></script>
 </head>
 <body>

@@ -29,7 +29,7 @@
 </script>
 <!DOCTYPE html>
 <html>
-<head><meta charset="utf-8"><title>UCTreeReport</title>
+<head><title>UCTreeReport</title>
 <style>
 .Report td { font-size: 13px; border-bottom: 1px solid #ddd; }
 .Report-End { border-right: 1px solid #999; }

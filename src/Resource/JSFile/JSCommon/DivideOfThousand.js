@@ -1,17 +1,23 @@
-/* DivideOfThousand: numbers written with and without thousands separators. */
+/* Thousands separators, as NumTextBox.sGetDividOfThousand and sGetNoDividOfThousand make them on the server. */
 
-/* "1234567.5" gives "1,234,567.5"; text that is no number is given back as it is. */
-function WebCtrl_DivideOfThousand(sValue)
+/* "1234567.891" gives "1,234,567.891"; only the integer part gets separators. */
+function WebCtrl_DivideOfThousand(sNum)
 {
-	var sNumber = WebCtrl_NoDivideOfThousand(sValue);
-	if (!/^-?\d+(\.\d*)?$/.test(sNumber))
-		return sValue;
-	var arrParts = sNumber.split(".");
-	arrParts[0] = arrParts[0].replace(/\B(?=(\d{3})+$)/g, ",");
-	return arrParts.join(".");
+	var sVal = WebCtrl_NoDivideOfThousand(sNum).split(".");
+	var reg = /(-?\d+)(\d{3})/;
+	while (reg.test(sVal[0]))
+		sVal[0] = sVal[0].replace(reg, "$1,$2");
+	return sVal.join(".");
 }
 
-function WebCtrl_NoDivideOfThousand(sValue)
+/* Keeps the digits, the first point and a leading minus: "1,234.5.6" gives "1234.56", "12-3" gives "123". */
+function WebCtrl_NoDivideOfThousand(sNum)
 {
-	return String(sValue).replace(/,/g, "");
+	var s = String(sNum).replace(/[^0-9\.\-]/g, "");
+	var i = s.indexOf(".");
+	if (i > -1)
+		s = s.substring(0, i + 1) + s.substring(i + 1).replace(/\./g, "");
+	if (s.charAt(s.length - 1) == ".")
+		s = s.substring(0, s.length - 1);
+	return (s.charAt(0) == "-" ? "-" : "") + s.replace(/-/g, "");
 }

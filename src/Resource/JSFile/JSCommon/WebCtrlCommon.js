@@ -1,4 +1,12 @@
-/* WebCtrlCommon: helpers shared by the controls' scripts. */
+/* Helpers shared by the controls' scripts. */
+
+/* Drops from an input's value what reg matches; the value is set only when that changes it, so the caret stays put otherwise. */
+function WebCtrl_RemoveChars(o, reg)
+{
+	var s = o.value.replace(reg, "");
+	if (s != o.value)
+		o.value = s;
+}
 
 /* Reads the XML file at sUrl and waits for it; null when it is missing or not XML. */
 function WebCtrl_LoadXml(sUrl)
