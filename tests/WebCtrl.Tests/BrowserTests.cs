@@ -55,11 +55,16 @@ namespace WebCtrl.Tests
 			return Path.GetDirectoryName(file);
 		}
 
-		/// <summary>The page's DOM after headless Chromium has loaded it and run its scripts.</summary>
-		public string Dom(string page)
+		/// <summary>
+		/// The page's DOM after headless Chromium has loaded it and run its scripts, then script
+		/// (what a user's clicks would call), served from a copy of the page in the site's folder.
+		/// </summary>
+		public string Dom(string page, string script = "")
 		{
+			string copy = Guid.NewGuid().ToString("N") + ".html";
+			File.WriteAllText(Path.Combine(Site.Folder, copy), new WebClient().DownloadString(Url + page).Replace("</body>", "<script>" + script + "</script></body>"));
 			ProcessStartInfo info = new ProcessStartInfo("chromium", "--headless --no-sandbox --disable-gpu --no-first-run --disable-background-networking " +
-				"--disable-component-update --disable-sync --user-data-dir=" + run + "/chromium --dump-dom " + Url + page);
+				"--disable-component-update --disable-sync --user-data-dir=" + run + "/chromium --dump-dom " + Url + copy);
 			info.UseShellExecute = false;
 			info.RedirectStandardOutput = true;
 			info.RedirectStandardError = true;
@@ -95,12 +100,15 @@ namespace WebCtrl.Tests
 		[Fact]
 		public void CalendarShowsTheEntriesOfEachDay()
 		{
-			string dom = site.Dom("UCCalendarView.aspx");
+			string today = DateTime.Today.ToLongDateString();
+			string dom = site.Dom("UCCalendarView.aspx", "for (var i = 0; i < 5; i++) calWeek_ScrollDown('" + today + "');" +
+				"document.body.setAttribute('scrolled', document.getElementById('calWeek_div" + today + "').scrollTop);");
 			foreach (string calendar in new string[] { "calWeek", "calDay" })
 			{
-				string today = Regex.Match(dom, "id=\"" + calendar + "_div" + DateTime.Today.ToLongDateString() + "\">.*?</div>", RegexOptions.Singleline).Value;
-				Assert.Equal(8, Regex.Matches(today, "Task \\d of today").Count);
+				string day = Regex.Match(dom, "id=\"" + calendar + "_div" + today + "\">.*?</div>", RegexOptions.Singleline).Value;
+				Assert.Equal(8, Regex.Matches(day, "Task \\d of today").Count);
 			}
+			Assert.Contains("<body scrolled=\"5\">", dom);
 			Assert.Contains("Meeting &lt;b&gt;&amp; lunch&lt;/b&gt;", dom);
 		}
 
@@ -126,6 +134,14 @@ namespace WebCtrl.Tests
 			Assert.Contains("<tr nodevalue=\"111\" style=\"display:none\">", fix);
 			Assert.Matches("(?s)<tr nodevalue=\"1\" [^>]*>.*?2,500,000</td>.*?1,300,000.5</td>", other);
 			Assert.Contains("color:red;\">1,200,000</td>", other);
+
+			fix = Regex.Match(site.Dom("UCTreeReport.aspx", "report.OpenNode(document.querySelector('tr[NodeValue=\"11\"] img'));" +
+				"SortUCTreeViewReport('report', 'Budget');"), "id=\"report_ContainFix\".*?</table>", RegexOptions.Singleline).Value;
+			MatchCollection rows = Regex.Matches(fix, "<tr nodevalue=\"([^\"]*)\" style=\"([^\"]*)\"");
+			string order = "";
+			foreach (Match row in rows)
+				order += " " + row.Groups[1].Value + (row.Groups[2].Value == "display:none" ? "-" : "");
+			Assert.Equal(" 2 21 1 12 11 111 1111-", order);
 		}
 	}
 }
