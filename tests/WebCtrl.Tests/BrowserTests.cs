@@ -121,6 +121,9 @@ namespace WebCtrl.Tests
 			Assert.Equal("12", rows[2].Groups[1].Value);
 			Assert.Matches("(?s)class=\"MenuItem MenuLevel3 MenuSelected\".*Merging grid", rows[3].Groups[2].Value);
 			Assert.DoesNotContain("display: none", rows[3].Value);
+
+			dom = site.Dom("MenuDictTree.aspx", "menu.RowClick(menu.GetRow('1'));");
+			Assert.Equal(3, Regex.Matches(dom, "<tr menuvalue=\"[^\"]*\" menuparent=\"(1|12)\"[^>]*style=\"display: none;\"").Count);
 		}
 
 		[Fact]
