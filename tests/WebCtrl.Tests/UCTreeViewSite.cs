@@ -10,7 +10,7 @@ namespace WebCtrl.Tests
 {
 	/// <summary>
 	/// What the tree view tests read: the XML files a page writes, and a page as headless Chromium
-	/// leaves it, served over HTTP from the in-process site.
+	/// leaves it, served over HTTP from the in-process site (with stubs/ at /stubs/).
 	/// </summary>
 	public static partial class Site
 	{
@@ -55,6 +55,7 @@ namespace WebCtrl.Tests
 		static void Answer(HttpListenerContext context)
 		{
 			string path = context.Request.Url.AbsolutePath.TrimStart('/').Replace("PublicPage/js/", "PublicPage/JS/");
+			string file = Path.Combine(path.StartsWith("stubs/") ? Path.Combine(SourceFolder(), "../..") : Folder, path);
 			byte[] body;
 			if (path.EndsWith(".aspx"))
 			{
@@ -63,10 +64,10 @@ namespace WebCtrl.Tests
 				body = Encoding.UTF8.GetBytes(html.Replace("</body>", "<script>" + script + "</script></body>"));
 				context.Response.ContentType = "text/html; charset=utf-8";
 			}
-			else if (File.Exists(Path.Combine(Folder, path)))
+			else if (File.Exists(file))
 			{
-				body = File.ReadAllBytes(Path.Combine(Folder, path));
-				context.Response.ContentType = path.EndsWith(".gif") ? "image/gif" : path.EndsWith(".js") ? "application/javascript" : "text/xml";
+				body = File.ReadAllBytes(file);
+				context.Response.ContentType = path.EndsWith(".gif") ? "image/gif" : path.EndsWith(".js") ? "application/javascript" : path.EndsWith(".htm") ? "text/html" : "text/xml";
 			}
 			else
 			{
