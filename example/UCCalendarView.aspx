@@ -44,7 +44,7 @@
 	Width="900px" Height="220px" EveryDateHeight="90px" DataDateField="EntryDate" DataTextField="Entry" OnDateTimeClick="Day_Click" />
 <h3>Month, 7 columns</h3>
 <wc:UCCalendarView id="calMonth" runat="server" CalendarType="Month" ColumnNumber="7" ShowDateType="Day"
-	Width="900px" Height="400px" EveryDateHeight="60px" DataDateField="EntryDate" DataTextField="Entry" />
+	Width="900px" Height="560px" EveryDateHeight="60px" DataDateField="EntryDate" DataTextField="Entry" />
 <h3>Day, its entries read from the URL of an XML file in the same form</h3>
 <wc:UCCalendarView id="calDay" runat="server" CalendarType="Day" ShowDateType="YearAndMonthAndDay"
 	Width="300px" Height="150px" EveryDateHeight="110px" DataDateField="EntryDate" DataTextField="Entry" />
