@@ -29,7 +29,7 @@ namespace WebCtrl.Tests
 		[Fact]
 		public void RendersTheTableTheScriptFillsAndTheRowsOfOriginalDataTable()
 		{
-			string html = Site.GetForUpload("ListOperation.aspx");
+			string html = Site.Get("ListOperation.aspx");
 			Assert.Contains("<input id ='list_Status' type = hidden name ='list_Status' value ='0,0,0'>", html);
 			Assert.Contains("<TABLE id='list_HtmlTableName' listOperationId = 'list'", html);
 			Assert.Contains("sXmlFile = '/ListOperationTemplate.xml' sXmlFactFile = '/DDLXmlFile/ListOperation/list_ListOperation_.xml' sXslFile='/PublicPage/XmlFile/ListOperationStyle.xsl' sXslTitleFile = '/PublicPage/XmlFile/ListOperationTitle.xsl'", html);
@@ -45,7 +45,7 @@ namespace WebCtrl.Tests
 		[Fact]
 		public void PostedRowsComeBackByStatus()
 		{
-			string html = Site.GetForUpload("ListOperation.aspx");
+			string html = Site.Get("ListOperation.aspx");
 			// Apples deleted, Paper moved up, Nails changed, Glue added, and the empty adding row, which has no status.
 			html = Site.PostMultipart("ListOperation.aspx", html, Rows("3,4,2,1",
 				"Apples", "3", "kg", "Paper", "2", "box", "Nails", "2500", "pcs", "Glue", "", "pcs", "", "", "pcs"));

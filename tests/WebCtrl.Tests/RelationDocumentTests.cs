@@ -12,7 +12,7 @@ namespace WebCtrl.Tests
 		[Fact]
 		public void UploadsAFileOrTakesATypedAddress()
 		{
-			string html = Site.GetForUpload("RelationDocument.aspx");
+			string html = Site.Get("RelationDocument.aspx");
 			Assert.Contains(">Plan</a>", html);
 
 			html = Site.PostMultipart("RelationDocument.aspx", html, PutIn, "docs_fileFilePost", "C:\\Docs\\notes.txt", "some notes");

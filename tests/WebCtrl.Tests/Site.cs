@@ -50,7 +50,7 @@ namespace WebCtrl.Tests
 		/// <summary>Reads a page as a browser's GET does.</summary>
 		public static string Get(string page, string query = "")
 		{
-			return Current.Process(page, query, null);
+			return Current.Process(page, query, null, null);
 		}
 
 		/// <summary>Posts the form of html back to page as a browser does, with fields set over the form's own inputs.</summary>
@@ -65,7 +65,7 @@ namespace WebCtrl.Tests
 				if (body.Length > 0) body.Append('&');
 				body.Append(HttpUtility.UrlEncode(field.Key)).Append('=').Append(HttpUtility.UrlEncode(field.Value ?? ""));
 			}
-			return Current.Process(page, "", body.ToString());
+			return Current.Process(page, "", body.ToString(), null);
 		}
 
 		/// <summary>Posts back as __doPostBack(target, argument) does.</summary>
@@ -105,10 +105,10 @@ namespace WebCtrl.Tests
 	/// <summary>Lives in the site's application domain and runs its requests.</summary>
 	public class Host : MarshalByRefObject
 	{
-		public string Process(string page, string query, string body)
+		public string Process(string page, string query, string body, string contentType)
 		{
 			StringWriter output = new StringWriter();
-			HttpRuntime.ProcessRequest(new Request(page, query, body, output));
+			HttpRuntime.ProcessRequest(new Request(page, query, body, contentType ?? "application/x-www-form-urlencoded", output));
 			return output.ToString();
 		}
 
@@ -118,14 +118,16 @@ namespace WebCtrl.Tests
 		}
 	}
 
-	/// <summary>A worker request that can also POST a form.</summary>
+	/// <summary>A worker request that can also POST a form, of any content type.</summary>
 	class Request : SimpleWorkerRequest
 	{
 		readonly byte[] body;
+		readonly string contentType;
 
-		public Request(string page, string query, string body, TextWriter output) : base(page, query, output)
+		public Request(string page, string query, string body, string contentType, TextWriter output) : base(page, query, output)
 		{
 			if (body != null) this.body = Encoding.UTF8.GetBytes(body);
+			this.contentType = contentType;
 		}
 
 		public override string GetHttpVerbName()
@@ -135,7 +137,7 @@ namespace WebCtrl.Tests
 
 		public override string GetKnownRequestHeader(int index)
 		{
-			if (body != null && index == HeaderContentType) return "application/x-www-form-urlencoded";
+			if (body != null && index == HeaderContentType) return contentType;
 			if (body != null && index == HeaderContentLength) return body.Length.ToString();
 			return base.GetKnownRequestHeader(index);
 		}

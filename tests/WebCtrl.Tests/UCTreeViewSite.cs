@@ -60,7 +60,7 @@ namespace WebCtrl.Tests
 			if (path.EndsWith(".aspx"))
 			{
 				string script = context.Request.QueryString["script"];
-				string html = Current.Process(path, "", null);
+				string html = Current.Process(path, "", null, null);
 				body = Encoding.UTF8.GetBytes(html.Replace("</body>", "<script>" + script + "</script></body>"));
 				context.Response.ContentType = "text/html; charset=utf-8";
 			}
