@@ -28,7 +28,8 @@ namespace WebCtrl.Tests
 				foreach (string file in Directory.GetFiles(example, "*", SearchOption.AllDirectories))
 				{
 					string rel = file.Substring(example.Length + 1);
-					if (rel.StartsWith("bin") || rel.StartsWith("PublicPage") || rel.StartsWith("DDLXmlFile") || rel.StartsWith("Images")) continue;
+					if (rel.StartsWith("bin") || rel.StartsWith("PublicPage") || rel.StartsWith("DDLXmlFile") || rel.StartsWith("Images")
+						|| rel.Contains("/bin/") || rel.Contains("/obj/")) continue;
 					Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(Folder, rel)));
 					File.Copy(file, Path.Combine(Folder, rel));
 				}
