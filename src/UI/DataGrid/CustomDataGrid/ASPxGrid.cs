@@ -22,7 +22,7 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
         /// Both directory constants start and end with a slash so they can sit between the root
         /// path and a file name.
         /// </summary>
-        internal const string imagesDir = "/Images/";
+        internal const string imagesDir = "/Images/WebCtrl/";
         internal const string scriptsDir = "/PublicPage/JS/";
         private string ASPxGridObjectScriptFile = "ASPxGridObject.js";
         private string ASPxGridObjectIE4ScriptFile = "ASPxGridObject_IE4.js";

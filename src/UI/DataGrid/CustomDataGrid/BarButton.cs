@@ -473,13 +473,9 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid {
 			object baseState = base.SaveViewState();
 			object templateMethodName = null;
 			if(buttonTemplate != null && buttonTemplate is CompiledTemplateBuilder) {
-				// The build method is read from the private field _buildTemplateMethod of
+				// The build method is read from the private build method field of
 				// CompiledTemplateBuilder through reflection.
-				System.Reflection.FieldInfo field = 
-					buttonTemplate.GetType().GetField(
-					"_buildTemplateMethod",
-					System.Reflection.BindingFlags.NonPublic |
-					System.Reflection.BindingFlags.Instance);
+				System.Reflection.FieldInfo field = Column.BuildTemplateMethodField(buttonTemplate);
 				BuildTemplateMethod method = field.GetValue(buttonTemplate) as BuildTemplateMethod;
 				System.Reflection.MethodInfo info = method.Method;
 				templateMethodName = info.GetType().GetProperty(

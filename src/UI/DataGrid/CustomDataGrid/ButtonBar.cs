@@ -275,10 +275,9 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid {
 			if (editorStyle != null)
 				buttonStyle = ((IStateManager)editorStyle).SaveViewState();
 			// Only compiled templates can be saved; the build method's name is read through the
-			// private _buildTemplateMethod field by reflection.
+			// private build method field by reflection.
 			if (this.buttonTemplate != null && this.buttonTemplate is CompiledTemplateBuilder) {
-				FieldInfo methodFieldInfo = this.buttonTemplate.GetType().GetField("_buildTemplateMethod",
-					BindingFlags.Instance | BindingFlags.NonPublic);
+				FieldInfo methodFieldInfo = Column.BuildTemplateMethodField(this.buttonTemplate);
 				BuildTemplateMethod buildTemplateMethod = methodFieldInfo.GetValue(this.buttonTemplate) as BuildTemplateMethod;
 				MethodInfo buildTemplateMethodInfo = buildTemplateMethod.Method;
 				PropertyInfo propnameInfo = buildTemplateMethodInfo.GetType().GetProperty("Name",

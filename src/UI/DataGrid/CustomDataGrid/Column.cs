@@ -791,13 +791,20 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid {
 		#endregion
 
 		/// <summary>
-		/// Reads the private _buildTemplateMethod field of CompiledTemplateBuilder through
-		/// reflection and returns the name of the compiled build method. This depends on that
-		/// private field name existing in the framework in use.
+		/// The private build method field of CompiledTemplateBuilder: _buildTemplateMethod in the
+		/// .NET Framework, templateMethod in Mono's System.Web.
+		/// </summary>
+		internal static System.Reflection.FieldInfo BuildTemplateMethodField(ITemplate template) {
+			System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+			return template.GetType().GetField("_buildTemplateMethod", flags) ?? template.GetType().GetField("templateMethod", flags);
+		}
+
+		/// <summary>
+		/// Reads the private build method field of CompiledTemplateBuilder through reflection and
+		/// returns the name of the compiled build method.
 		/// </summary>
 		protected object SaveTemplateState(CompiledTemplateBuilder template) {
-			System.Reflection.MethodInfo mi = ((Delegate)(template.GetType().GetField("_buildTemplateMethod", 
-				System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(template) as BuildTemplateMethod)).Method;
+			System.Reflection.MethodInfo mi = ((Delegate)(BuildTemplateMethodField(template).GetValue(template) as BuildTemplateMethod)).Method;
 			return mi.GetType().GetProperty("Name", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public).GetValue(mi, null);
 		}
 

@@ -143,8 +143,7 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid {
 			object templateObj = null;
 			// Templates other than CompiledTemplateBuilder are not kept across postbacks.
 			if (this.sectionTemplate != null && this.sectionTemplate is CompiledTemplateBuilder) {
-				FieldInfo methodFieldInfo = this.sectionTemplate.GetType().GetField("_buildTemplateMethod",
-					BindingFlags.Instance | BindingFlags.NonPublic);
+				FieldInfo methodFieldInfo = Column.BuildTemplateMethodField(this.sectionTemplate);
 				BuildTemplateMethod buildTemplateMethod = methodFieldInfo.GetValue(this.sectionTemplate) as BuildTemplateMethod;
 				MethodInfo buildTemplateMethodInfo = buildTemplateMethod.Method;
 				PropertyInfo propnameInfo = buildTemplateMethodInfo.GetType().GetProperty("Name",

@@ -196,8 +196,7 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid {
 			object state1 = base.SaveViewState();
 			object state2 = null;
 			if(sectionTemplate != null && sectionTemplate is CompiledTemplateBuilder) {
-				MethodInfo info = (((CompiledTemplateBuilder)sectionTemplate).GetType().GetField("_buildTemplateMethod",
-					BindingFlags.Instance|BindingFlags.NonPublic).GetValue(sectionTemplate)
+				MethodInfo info = (Column.BuildTemplateMethodField(sectionTemplate).GetValue(sectionTemplate)
 					as BuildTemplateMethod).Method;
 				state2 = info.GetType().GetProperty("Name", BindingFlags.Instance|BindingFlags.Public).GetValue(info, null);
 			}

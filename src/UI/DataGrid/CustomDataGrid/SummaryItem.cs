@@ -421,24 +421,20 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
                     return null;
 
                 case SummaryItemType.Min:
-                    if (!firstRowValue)
+                    // Null and DBNull rows leave Min unchanged, as for Max.
+                    if ((rowValue == null) || (rowValue.GetType() == typeof(DBNull)))
                     {
-                        if (((summaryValue == null) || (rowValue == null)) || (rowValue.GetType() == typeof(DBNull)))
-                        {
-                            return null;
-                        }
-                        if (Comparer.Default.Compare(summaryValue, rowValue) >= 0)
-                        {
-                            return rowValue;
-                        }
                         return summaryValue;
                     }
-                    firstRowValue = false;
-                    if ((rowValue != null) && (rowValue.GetType() == typeof(DBNull)))
+                    if (summaryValue == null)
                     {
-                        rowValue = null;
+                        return rowValue;
                     }
-                    return rowValue;
+                    if (Comparer.Default.Compare(summaryValue, rowValue) >= 0)
+                    {
+                        return rowValue;
+                    }
+                    return summaryValue;
 
                 case SummaryItemType.Max:
                     // Null and DBNull rows leave Max unchanged. The first real value becomes the

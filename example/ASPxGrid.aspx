@@ -1,0 +1,110 @@
+<%@ Page Language="C#" %>
+<%@ Register TagPrefix="wc" Namespace="WebCtrl.UI.DataGrid.CustomDataGrid" Assembly="WebCtrl" %>
+<%@ Import Namespace="System.Data" %>
+<%@ Import Namespace="WebCtrl.UI.DataGrid.CustomDataGrid" %>
+<script runat="server">
+	// The staff table lives in the session, so the grid's edits stay until the session ends.
+	DataTable Table()
+	{
+		DataTable table = (DataTable)Session["ASPxGridTable"];
+		if (table != null) return table;
+		table = new DataTable("Staff");
+		table.Columns.Add("ID", typeof(int));
+		table.Columns.Add("Name");
+		table.Columns.Add("Dept");
+		table.Columns.Add("Salary", typeof(decimal));
+		table.Columns.Add("Hired", typeof(DateTime));
+		string[] names = { "Ann", "Bob", "Cid", "Dan", "Eve", "Fay", "Gus", "Hal", "Ivy", "Jon", "Kim", "Lea" };
+		string[] depts = { "Sales", "Stock", "Admin" };
+		for (int i = 0; i < names.Length; i++)
+			table.Rows.Add(new object[] { i + 1, names[i], depts[i % 3], 1000 + 150 * i, new DateTime(2020, 1, 1).AddDays(40 * i) });
+		Session["ASPxGridTable"] = table;
+		return table;
+	}
+
+	void Page_Load(object sender, EventArgs e)
+	{
+		if (Request.QueryString["reset"] != null) Session.Remove("ASPxGridTable");
+		grid.DataSource = Table().DefaultView;
+		grid.DataBind();
+		// The second grid shows AutoGenerateColumns over each kind of data source.
+		string source = Request.QueryString["source"];
+		DataSet set = new DataSet();
+		set.Tables.Add(Table().Copy());
+		if (source == "table") auto.DataSource = Table();
+		else if (source == "set") { auto.DataSource = set; auto.DataMember = "Staff"; }
+		else if (source == "list") auto.DataSource = new System.Collections.ArrayList(new object[] { new Item(7, "Mia"), new Item(8, "Ned") });
+		else auto.DataSource = Table().DefaultView;
+		auto.DataKeyField = "ID";
+		auto.DataBind();
+	}
+
+	public class Item
+	{
+		public Item(int id, string name) { ID = id; Name = name; }
+		public int ID { get; set; }
+		public string Name { get; set; }
+	}
+
+	void Log(string text) { log.Text += text + "; "; }
+	void OnItemCommand(object sender, ItemCommandEventArgs e) { Log("ItemCommand " + e.CommandName + " " + e.CommandArgument); }
+	void OnRowClick(object sender, RowClickEventArgs e) { Log("RowClick " + e.Row.KeyValue); }
+	void OnRowButtonClick(object sender, RowButtonClickEventArgs e) { Log("RowButtonClick " + e.RowButton); }
+	void OnBarButtonClick(object sender, BarButtonClickEventArgs e) { Log("BarButtonClick " + e.BarButton.BarButtonType); }
+	void OnColumnSorting(object sender, ColumnSortingEventArgs e) { Log("ColumnSorting " + e.Column.HeaderText + " " + e.SortingOrder); }
+	void OnHeaderClick(object sender, HeaderClickEventArgs e) { Log("HeaderClick " + e.Column.HeaderText); }
+	void OnAfterSearch(object sender, AfterSearchEventArgs e) { Log("AfterSearch " + (e.FoundRow == null ? "none" : e.FoundRow.KeyValue)); }
+	void OnValidate(object sender, ValidateColumnValueEventArgs e) { if (e.Column.HeaderText == "Name" && e.Text == "") e.Cancel = true; }
+	void OnBeforeUpdate(object sender, BeforeRowCommandEventArgs e) { Log("BeforeUpdateCommand " + e.CommandName); }
+	void OnUpdate(object sender, RowCommandEventArgs e) { Log("UpdateCommand " + e.CommandName); }
+	void OnDelete(object sender, RowCommandEventArgs e) { Log("DeleteCommand"); }
+	void OnCancel(object sender, RowCommandEventArgs e) { Log("CancelCommand"); }
+	void OnNewItem(object sender, InitializeNewDataSourceItemEventArgs e) { Log("InitializeNewDataSourceItem"); }
+	void OnNewKey(object sender, GetNewKeyValueEventArgs e) { Log("GetNewKeyValue " + e.KeyValue); }
+	// A new row gets the next free key.
+	void OnNewRow(object sender, BeforeRowCommandEventArgs e) { Log("BeforeNewRowCommand"); }
+	void OnCustomSummary(object sender, CustomSummaryEventArgs e) { e.TotalValue = Math.Max(e.TotalValue == null ? 0 : (int)e.TotalValue, ((string)e.FieldValue).Length); }
+	void OnCompleteSummary(object sender, CompleteSummaryEventArgs e) { Log("CompleteSummary " + e.SummaryItem.SummaryType + "=" + e.SummaryValue); }
+</script>
+<html>
+<head><meta http-equiv="Content-Type" content="text/html; charset=utf-8" /><title>ASPxGrid</title></head>
+<body>
+<form id="form1" runat="server">
+<p>Events: <asp:Label id="log" runat="server" EnableViewState="false" /></p>
+<wc:ASPxGrid id="grid" runat="server" AutoGenerateColumns="false" DataKeyField="ID" PageSize="8" Width="760px"
+	PreviewField="Dept" BehaviorOptions-EnableGroupingButtons="true" BehaviorOptions-EnableMultiSelection="true"
+	AppearanceOptions-ShowFooter="true" AppearanceOptions-ShowSearchItem="true" AppearanceOptions-ShowPager="true"
+	OnItemCommand="OnItemCommand" OnRowClick="OnRowClick" OnRowButtonClick="OnRowButtonClick" OnBarButtonClick="OnBarButtonClick"
+	OnColumnSorting="OnColumnSorting" OnHeaderClick="OnHeaderClick" OnAfterSearch="OnAfterSearch" OnValidateColumnValue="OnValidate"
+	OnBeforeUpdateCommand="OnBeforeUpdate" OnUpdateCommand="OnUpdate" OnDeleteCommand="OnDelete" OnCancelCommand="OnCancel"
+	OnInitializeNewDataSourceItem="OnNewItem" OnGetNewKeyValue="OnNewKey" OnBeforeNewRowCommand="OnNewRow"
+	OnCustomSummary="OnCustomSummary" OnCompleteSummary="OnCompleteSummary">
+	<Columns>
+		<wc:RowBtnColumn VisibleIndex="0" HeaderPanelButton="Insert" RowButton="Edit" EditRowButton="Ok" EditHeaderPanelButton="Empty" />
+		<wc:RowBtnColumn VisibleIndex="1" HeaderPanelButton="Append" RowButton="Delete" EditRowButton="Cancel" EditHeaderPanelButton="Empty" />
+		<wc:BoundColumn VisibleIndex="2" DataField="ID" HeaderText="ID" Width="60px" ReadOnly="true" SummaryItem-SummaryType="Count" />
+		<wc:BoundColumn VisibleIndex="3" DataField="Name" HeaderText="Name" Width="120px" SummaryItem-SummaryType="Custom" />
+		<wc:BoundColumn VisibleIndex="4" DataField="Dept" HeaderText="Dept" Width="100px" SummaryItem-SummaryType="Min" />
+		<wc:BoundColumn VisibleIndex="5" DataField="Salary" HeaderText="Salary" Width="100px" DataFormatString="{0:N2}" SummaryItem-SummaryType="Sum" SummaryItem-DisplayFormat="Sum {0:N2}" />
+		<wc:BoundColumn VisibleIndex="6" DataField="Hired" HeaderText="Hired" Width="100px" DataFormatString="{0:yyyy-MM-dd}" SummaryItem-SummaryType="Max" SummaryItem-DisplayFormat="{0:yyyy-MM-dd}" />
+		<wc:TemplateColumn VisibleIndex="7" HeaderText="Pick">
+			<ItemTemplate><asp:Button runat="server" Text="Pick" CommandName="Pick" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.Name") %>' /></ItemTemplate>
+		</wc:TemplateColumn>
+	</Columns>
+	<GroupSummary>
+		<wc:SummaryItem FieldName="Salary" SummaryType="Average" DisplayFormat="avg {0:N0}" />
+	</GroupSummary>
+	<ButtonBars>
+		<wc:ButtonBar ButtonBarType="Custom">
+			<BarItems>
+				<wc:BarButton BarButtonType="Search" />
+				<wc:BarButton BarButtonType="Custom" Text="Hello" Title="Custom button" />
+			</BarItems>
+		</wc:ButtonBar>
+	</ButtonBars>
+</wc:ASPxGrid>
+<h3>AutoGenerateColumns (?source=table, view, set or list)</h3>
+<wc:ASPxGrid id="auto" runat="server" AutoGenerateColumns="true" PageSize="3" AppearanceOptions-ShowNavigator="false" />
+</form>
+</body>
+</html>

@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+// Site builds its one copy of the example on first use, which two test classes running at once
+// would both try.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace WebCtrl.Tests
+{
+	public class ASPxGridTests
+	{
+		const string Page = "ASPxGrid.aspx";
+
+		/// <summary>The ids of the data and group rows of a grid, in their order on the page.</summary>
+		static string[] Rows(string html, string grid = "grid")
+		{
+			return Regex.Matches(html, "<tr id=\"(" + grid + "~G?TR~[^\"]*)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+		}
+
+		static string Log(string html)
+		{
+			return Regex.Match(html, "<span id=\"log\">(.*?)</span>", RegexOptions.Singleline).Groups[1].Value;
+		}
+
+		static string Post(string html, string argument, IDictionary<string, string> fields = null)
+		{
+			return Site.PostBack(Page, html, "grid", argument, fields);
+		}
+
+		[Fact]
+		public void BindsEachSourceAndDeclaredColumns()
+		{
+			string html = Site.Get(Page);
+			Assert.Equal(new[] { "grid~TR~0~1", "grid~TR~0~2" }, Rows(html).Take(2));
+			Assert.Contains("1,150.00", html);
+			Assert.Contains("2020-02-10", html);
+			Assert.Matches("<input[^>]*value=\"Pick\"", html);
+			foreach (string source in new[] { "table", "view", "set" })
+				Assert.Equal(new[] { "auto~TR~0~1", "auto~TR~0~2", "auto~TR~0~3" }, Rows(Site.Get(Page, "source=" + source), "auto"));
+			string list = Site.Get(Page, "source=list");
+			Assert.Equal(new[] { "auto~TR~0~7", "auto~TR~0~8" }, Rows(list, "auto"));
+			Assert.Contains("Ned", list);
+		}
+
+		[Fact]
+		public void HeaderClickSortsAndMarks()
+		{
+			string html = Post(Site.Get(Page), "SORT:CH:3:");
+			Assert.Contains("HeaderClick Name; ColumnSorting Name Ascending", Log(html));
+			Assert.Matches("(?s)id=\"grid~CH~3\".*?sortup.gif", html);
+			html = Post(html, "SORT:CH:3:");
+			Assert.Contains("ColumnSorting Name Descending", Log(html));
+			Assert.Equal(new[] { "grid~TR~0~3", "grid~TR~0~2", "grid~TR~0~1" }, Rows(html).Skip(5));
+			// An argument that is not four parts is ignored.
+			Assert.DoesNotContain("HeaderClick", Log(Post(html, "SORT:CH:3")));
+		}
+
+		[Fact]
+		public void GroupsExpandsAndUngroups()
+		{
+			string html = Post(Site.Get(Page), "GROUP:CH:4:-1");
+			string[] rows = Rows(html);
+			Assert.Equal("grid~GTR~0~3", rows[0]);
+			Assert.Contains("avg 1,975", html);
+			int count = rows.Length;
+			html = Post(html, "EXPAND:EB:grid~GTR~0~3:");
+			Assert.Equal("grid~TR~1~3", Rows(html)[1]);
+			html = Post(html, "UNGROUP:GB:4:-1");
+			Assert.DoesNotContain("~GTR~", html);
+		}
+	}
+}
