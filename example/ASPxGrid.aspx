@@ -46,6 +46,17 @@
 		public string Name { get; set; }
 	}
 
+	// PagerMode Custom: the page binds only the rows of the page the pager selects.
+	void Page_PreRender(object sender, EventArgs e)
+	{
+		DataTable page = Table().Clone();
+		for (int i = paged.SelectPagerIndex * paged.PageSize; i < Table().Rows.Count && page.Rows.Count < paged.PageSize; i++)
+			page.ImportRow(Table().Rows[i]);
+		paged.TotalVisibleCountBySet = Table().Rows.Count;
+		paged.DataSource = page;
+		paged.DataBind();
+	}
+
 	void Log(string text) { log.Text += text + "; "; }
 	void OnItemCommand(object sender, ItemCommandEventArgs e) { Log("ItemCommand " + e.CommandName + " " + e.CommandArgument); }
 	void OnRowClick(object sender, RowClickEventArgs e) { Log("RowClick " + e.Row.KeyValue); }
@@ -105,6 +116,9 @@
 </wc:ASPxGrid>
 <h3>AutoGenerateColumns (?source=table, view, set or list)</h3>
 <wc:ASPxGrid id="auto" runat="server" AutoGenerateColumns="true" PageSize="3" AppearanceOptions-ShowNavigator="false" />
+<h3>PagerMode Custom</h3>
+<wc:ASPxGrid id="paged" runat="server" AutoGenerateColumns="true" DataKeyField="ID" PageSize="4" PagerMode="Custom"
+	AppearanceOptions-ShowPager="true" AppearanceOptions-ShowNavigator="false" />
 </form>
 </body>
 </html>

@@ -70,5 +70,23 @@ namespace WebCtrl.Tests
 			html = Post(html, "UNGROUP:GB:4:-1");
 			Assert.DoesNotContain("~GTR~", html);
 		}
+	
+
+		[Fact]
+		public void NavigatorAndPagerTurnPages()
+		{
+			string html = Post(Site.Get(Page), "NEXTPAGE:BB:-1:1~5");
+			Assert.Equal(new[] { "grid~TR~0~9", "grid~TR~0~10", "grid~TR~0~11", "grid~TR~0~12" }, Rows(html));
+			Assert.Contains("BarButtonClick MoveNextPage", Log(html));
+			html = Post(html, "PREV:BB:-1:1~2");
+			Assert.Equal("grid~TR~0~8", Site.Inputs(html)["gridFocusedRow"]);
+			html = Post(html, "CHANGEPAGESIZE:BB:3:1~3");
+			Assert.Equal(3, Rows(html).Length);
+			html = Post(html, "GOTOPAGE:PI:2:2~2");
+			Assert.Equal(new[] { "grid~TR~0~4", "grid~TR~0~5", "grid~TR~0~6" }, Rows(html));
+			// PagerMode Custom: the page binds the rows of the selected page itself.
+			html = Site.PostBack(Page, html, "paged", "GOTOPAGE:PI:3:0~2");
+			Assert.Equal(new[] { "paged~TR~0~9", "paged~TR~0~10", "paged~TR~0~11", "paged~TR~0~12" }, Rows(html, "paged"));
+		}
 	}
 }
