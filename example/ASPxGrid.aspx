@@ -24,7 +24,6 @@
 
 	void Page_Load(object sender, EventArgs e)
 	{
-		if (Request.QueryString["reset"] != null) Session.Remove("ASPxGridTable");
 		grid.DataSource = Table().DefaultView;
 		grid.DataBind();
 		// The second grid shows AutoGenerateColumns over each kind of data source.
@@ -67,12 +66,19 @@
 	void OnAfterSearch(object sender, AfterSearchEventArgs e) { Log("AfterSearch " + (e.FoundRow == null ? "none" : e.FoundRow.KeyValue)); }
 	void OnValidate(object sender, ValidateColumnValueEventArgs e) { if (e.Column.HeaderText == "Name" && e.Text == "") e.Cancel = true; }
 	void OnBeforeUpdate(object sender, BeforeRowCommandEventArgs e) { Log("BeforeUpdateCommand " + e.CommandName); }
-	void OnUpdate(object sender, RowCommandEventArgs e) { Log("UpdateCommand " + e.CommandName); }
+	// The grid shows a posted new row once it binds the changed view again.
+	void OnUpdate(object sender, RowCommandEventArgs e) { e.RebindingNeeded = true; Log("UpdateCommand " + e.CommandName); }
 	void OnDelete(object sender, RowCommandEventArgs e) { Log("DeleteCommand"); }
 	void OnCancel(object sender, RowCommandEventArgs e) { Log("CancelCommand"); }
-	void OnNewItem(object sender, InitializeNewDataSourceItemEventArgs e) { Log("InitializeNewDataSourceItem"); }
-	void OnNewKey(object sender, GetNewKeyValueEventArgs e) { Log("GetNewKeyValue " + e.KeyValue); }
 	// A new row gets the next free key.
+	int newKey;
+	void OnNewItem(object sender, InitializeNewDataSourceItemEventArgs e)
+	{
+		newKey = (int)Table().Compute("MAX(ID)", "") + 1;
+		((DataRowView)e.NewDataSourceItem)["ID"] = newKey;
+		Log("InitializeNewDataSourceItem");
+	}
+	void OnNewKey(object sender, GetNewKeyValueEventArgs e) { e.KeyValue = newKey; Log("GetNewKeyValue " + newKey); }
 	void OnNewRow(object sender, BeforeRowCommandEventArgs e) { Log("BeforeNewRowCommand"); }
 	void OnCustomSummary(object sender, CustomSummaryEventArgs e) { e.TotalValue = Math.Max(e.TotalValue == null ? 0 : (int)e.TotalValue, ((string)e.FieldValue).Length); }
 	void OnCompleteSummary(object sender, CompleteSummaryEventArgs e) { Log("CompleteSummary " + e.SummaryItem.SummaryType + "=" + e.SummaryValue); }

@@ -88,5 +88,28 @@ namespace WebCtrl.Tests
 			html = Site.PostBack(Page, html, "paged", "GOTOPAGE:PI:3:0~2");
 			Assert.Equal(new[] { "paged~TR~0~9", "paged~TR~0~10", "paged~TR~0~11", "paged~TR~0~12" }, Rows(html, "paged"));
 		}
+	
+
+		[Fact]
+		public void EditsInsertsAndDeletesRows()
+		{
+			string html = Post(Site.Get(Page), "STARTEDIT:RB:grid~TR~0~2:");
+			Assert.Contains("RowButtonClick Edit", Log(html));
+			Assert.Equal("Bob", Site.Inputs(html)["grid~E4"]);
+			// ValidateColumnValue cancels the empty name; the other edit is written.
+			html = Post(html, "POSTEDIT:RB:-1:", new Dictionary<string, string> { { "grid~E4", "" }, { "grid~E5", "Admin" } });
+			Assert.Contains("BeforeUpdateCommand PostEditRow; UpdateCommand PostEditRow", Log(html));
+			Assert.Matches("(?s)id=\"grid~TR~0~2\".*?Bob.*?Admin", html);
+			html = Post(html, "INSERT:BB:-1:1~7");
+			Assert.Contains("BeforeNewRowCommand", Log(html));
+			html = Post(html, "POSTEDIT:BB:-1:1~11", new Dictionary<string, string> { { "grid~E4", "Zed" }, { "grid~E5", "Sales" }, { "grid~E6", "999" } });
+			Assert.Contains("InitializeNewDataSourceItem; UpdateCommand PostNewRow; GetNewKeyValue 13", Log(html));
+			Assert.Equal("grid~TR~0~13", Site.Inputs(html)["gridFocusedRow"]);
+			html = Post(html, "DELETE:RB:grid~TR~0~12:");
+			Assert.Contains("DeleteCommand", Log(html));
+			Assert.DoesNotContain("grid~TR~0~12", Rows(html));
+			html = Post(Post(html, "APPEND:RB:-1:"), "CANCELEDIT:RB:-1:");
+			Assert.Contains("CancelCommand", Log(html));
+		}
 	}
 }
