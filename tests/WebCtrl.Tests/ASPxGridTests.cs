@@ -111,5 +111,46 @@ namespace WebCtrl.Tests
 			html = Post(Post(html, "APPEND:RB:-1:"), "CANCELEDIT:RB:-1:");
 			Assert.Contains("CancelCommand", Log(html));
 		}
+	
+
+		[Fact]
+		public void SearchRowAndSearchButtonFocusTheFoundRow()
+		{
+			string html = Post(Site.Get(Page), "SEARCH:SB:3:Ki");
+			Assert.Contains("AfterSearch 11", Log(html));
+			Assert.Equal("grid~TR~0~11", Site.Inputs(html)["gridFocusedRow"]);
+			html = Post(html, "SEARCH:BB:4:adm");
+			Assert.Contains("AfterSearch 3", Log(html));
+			html = Post(html, "SEARCH:BB:4:Zzz");
+			Assert.Contains("AfterSearch none", Log(html));
+			Assert.Equal("grid~TR~0~3", Site.Inputs(html)["gridFocusedRow"]);
+		}
+
+		[Fact]
+		public void FooterTotalsOfEachType()
+		{
+			string html = Site.Get(Page);
+			string[] footer = Regex.Matches(html, "<div class=\"gridFC\"[^>]*>\\s*(.*?)\\s*</div>").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+			// Count of ID, Custom (longest name) of Name, Min of Dept, Sum of Salary, Max of Hired
+			Assert.Equal(new[] { "12", "3", "Admin", "Sum&nbsp;21,900.00", "2021-03-16" }, footer);
+		}
+
+		[Fact]
+		public void MinAndMaxSkipNullValues()
+		{
+			foreach (var type in new[] { WebCtrl.UI.DataGrid.CustomDataGrid.SummaryItemType.Min, WebCtrl.UI.DataGrid.CustomDataGrid.SummaryItemType.Max })
+			{
+				var item = new WebCtrl.UI.DataGrid.CustomDataGrid.SummaryItem(type, "Salary", "");
+				System.Reflection.MethodInfo process = item.GetType().GetMethod("ProcessValue", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+				object value = null;
+				bool first = true;
+				foreach (object row in new object[] { 3, System.DBNull.Value, 1, null, 5 })
+				{
+					value = process.Invoke(item, new object[] { value, row, first });
+					first = false;
+				}
+				Assert.Equal(type == WebCtrl.UI.DataGrid.CustomDataGrid.SummaryItemType.Min ? 1 : 5, value);
+			}
+		}
 	}
 }

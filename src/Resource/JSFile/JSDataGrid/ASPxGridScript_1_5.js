@@ -231,7 +231,7 @@ function OnBBSelPgCh(select, renderId, buttonId) {
 function OnBBSrchCl(renderId, buttonId) {
 	var select = document.getElementById(renderId + "SearchSelect" + buttonId);
 	var editor = document.getElementById(renderId + "SearchEdit" + buttonId);
-	if(select != null && select.value != "") aspxGridBar("SEARCH", renderId, buttonId, select.value + ":" + aspxGridArg(editor.value));
+	if(select != null && select.value != "") __ASPxGridCollection.Get(renderId).PostBack("SEARCH", "BB", select.value, aspxGridArg(editor.value), aspxGridEvent());
 }
 
 function OnESrchKPrs(renderId, buttonId) {
