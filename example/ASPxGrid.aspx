@@ -121,7 +121,8 @@
 	</ButtonBars>
 </wc:ASPxGrid>
 <h3>AutoGenerateColumns (?source=table, view, set or list)</h3>
-<wc:ASPxGrid id="auto" runat="server" AutoGenerateColumns="true" PageSize="3" AppearanceOptions-ShowNavigator="false" />
+<wc:ASPxGrid id="auto" runat="server" AutoGenerateColumns="true" PageSize="3" AppearanceOptions-ShowNavigator="false"
+	BehaviorOptions-PostBackOnFocusedChanged="true" OnRowClick="OnRowClick" OnRowButtonClick="OnRowButtonClick" />
 <h3>PagerMode Custom</h3>
 <wc:ASPxGrid id="paged" runat="server" AutoGenerateColumns="true" DataKeyField="ID" PageSize="4" PagerMode="Custom"
 	AppearanceOptions-ShowPager="true" AppearanceOptions-ShowNavigator="false" />

@@ -152,5 +152,28 @@ namespace WebCtrl.Tests
 				Assert.Equal(type == WebCtrl.UI.DataGrid.CustomDataGrid.SummaryItemType.Min ? 1 : 5, value);
 			}
 		}
+	
+
+		static string Selected(string html)
+		{
+			return Regex.Match(html, "__aspxGrid.selectedRows=\\[(.*?)\\]").Groups[1].Value.Replace("\"", "");
+		}
+
+		[Fact]
+		public void FocusedAndSelectedRowsComeBackAndMoveTo()
+		{
+			string html = Site.Get(Page);
+			string refreshed = Post(html, "REFRESH:BB:-1:1~10", new Dictionary<string, string> { { "gridFocusedRow", "grid~TR~0~5" }, { "gridSelectedRows", "grid~TR~0~3;grid~TR~0~6" } });
+			Assert.Equal("grid~TR~0~5", Site.Inputs(refreshed)["gridFocusedRow"]);
+			Assert.Equal("grid~TR~0~3,grid~TR~0~6", Selected(refreshed));
+			// Shift extends the selection from the focused row to the row moved to.
+			html = Post(html, "MOVETO:RR:grid~TR~0~4:", new Dictionary<string, string> { { "gridFocusedRow", "grid~TR~0~2" }, { "gridShiftPressed", "true" } });
+			Assert.Equal("grid~TR~0~3,grid~TR~0~4", Selected(html));
+			html = Site.PostBack(Page, html, "auto", "MOVETO:RR:auto~TR~0~2:");
+			Assert.Contains("RowClick 2", Log(html));
+			Assert.Equal("auto~TR~0~2", Site.Inputs(html)["autoFocusedRow"]);
+			html = Site.PostBack(Page, html, "auto", "MOVETO:RB:auto~TR~0~3:");
+			Assert.Contains("RowButtonClick Indicator", Log(html));
+		}
 	}
 }
