@@ -84,7 +84,7 @@
 	void OnCompleteSummary(object sender, CompleteSummaryEventArgs e) { Log("CompleteSummary " + e.SummaryItem.SummaryType + "=" + e.SummaryValue); }
 </script>
 <html>
-<head><meta http-equiv="Content-Type" content="text/html; charset=utf-8" /><title>ASPxGrid</title></head>
+<head><meta http-equiv="Content-Type" content="text/html; charset=utf-8" /><title>ASPxGrid</title>
 <body>
 <form id="form1" runat="server">
 <p>Events: <asp:Label id="log" runat="server" EnableViewState="false" /></p>
@@ -104,7 +104,7 @@
 		<wc:BoundColumn VisibleIndex="4" DataField="Dept" HeaderText="Dept" Width="100px" SummaryItem-SummaryType="Min" />
 		<wc:BoundColumn VisibleIndex="5" DataField="Salary" HeaderText="Salary" Width="100px" DataFormatString="{0:N2}" SummaryItem-SummaryType="Sum" SummaryItem-DisplayFormat="Sum {0:N2}" />
 		<wc:BoundColumn VisibleIndex="6" DataField="Hired" HeaderText="Hired" Width="100px" DataFormatString="{0:yyyy-MM-dd}" SummaryItem-SummaryType="Max" SummaryItem-DisplayFormat="{0:yyyy-MM-dd}" />
-		<wc:TemplateColumn VisibleIndex="7" HeaderText="Pick">
+		<wc:TemplateColumn VisibleIndex="7" HeaderText="Pick" Width="60px">
 			<ItemTemplate><asp:Button runat="server" Text="Pick" CommandName="Pick" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.Name") %>' /></ItemTemplate>
 		</wc:TemplateColumn>
 	</Columns>

@@ -175,5 +175,16 @@ namespace WebCtrl.Tests
 			html = Site.PostBack(Page, html, "auto", "MOVETO:RB:auto~TR~0~3:");
 			Assert.Contains("RowButtonClick Indicator", Log(html));
 		}
+	
+
+		[Fact]
+		public void HeadersMoveAndResizeColumns()
+		{
+			string html = Post(Site.Get(Page), "MOVECOLUMN:CH:5:3");
+			Assert.Equal(new[] { "2", "5", "3", "4", "6", "7" }, Regex.Matches(html, "<td id=\"grid~CH~(\\d+)\"").Cast<Match>().Select(m => m.Groups[1].Value));
+			string width = Regex.Match(html, "\\.gridC5\\{[^}]*width:(\\d+)px").Groups[1].Value;
+			html = Post(html, "RESIZECOLUMN:CH:3:40");
+			Assert.Equal(int.Parse(width) + 40, int.Parse(Regex.Match(html, "\\.gridC5\\{[^}]*width:(\\d+)px").Groups[1].Value));
+		}
 	}
 }
