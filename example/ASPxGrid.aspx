@@ -115,13 +115,28 @@
 		<wc:ButtonBar ButtonBarType="Custom">
 			<BarItems>
 				<wc:BarButton BarButtonType="Search" />
-				<wc:BarButton BarButtonType="Custom" Text="Hello" Title="Custom button" />
+				<wc:BarButton BarButtonType="Custom" Title="Custom button">
+					<ButtonTemplate><b>Hello</b></ButtonTemplate>
+				</wc:BarButton>
 			</BarItems>
 		</wc:ButtonBar>
 	</ButtonBars>
+	<StatusBars>
+		<wc:StatusBar StatusBarType="Custom">
+			<BarItems>
+				<wc:StatusBarSection StatusBarSectionType="PageIndex" Caption="Page" />
+				<wc:StatusBarSection StatusBarSectionType="PageCount" Caption="of" />
+				<wc:StatusBarSection StatusBarSectionType="Custom" Caption="Note" Text="staff list" />
+				<wc:StatusBarSection StatusBarSectionType="Custom">
+					<SectionTemplate><i>made by a template</i></SectionTemplate>
+				</wc:StatusBarSection>
+			</BarItems>
+		</wc:StatusBar>
+	</StatusBars>
 </wc:ASPxGrid>
-<h3>AutoGenerateColumns (?source=table, view, set or list)</h3>
+<h3>AutoGenerateColumns (?source=table, view, set or list), preview rows</h3>
 <wc:ASPxGrid id="auto" runat="server" AutoGenerateColumns="true" PageSize="3" AppearanceOptions-ShowNavigator="false"
+	AppearanceOptions-ShowPreview="true" PreviewField="Name"
 	BehaviorOptions-PostBackOnFocusedChanged="true" OnRowClick="OnRowClick" OnRowButtonClick="OnRowButtonClick" />
 <h3>PagerMode Custom</h3>
 <wc:ASPxGrid id="paged" runat="server" AutoGenerateColumns="true" DataKeyField="ID" PageSize="4" PagerMode="Custom"

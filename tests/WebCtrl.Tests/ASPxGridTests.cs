@@ -16,7 +16,7 @@ namespace WebCtrl.Tests
 		/// <summary>The ids of the data and group rows of a grid, in their order on the page.</summary>
 		static string[] Rows(string html, string grid = "grid")
 		{
-			return Regex.Matches(html, "<tr id=\"(" + grid + "~G?TR~[^\"]*)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+			return Regex.Matches(html, "<tr id=\"(" + grid + "~G?TR~[^\"]*)\"").Cast<Match>().Select(m => m.Groups[1].Value).Where(id => !id.EndsWith("~preview")).ToArray();
 		}
 
 		static string Log(string html)
@@ -185,6 +185,21 @@ namespace WebCtrl.Tests
 			string width = Regex.Match(html, "\\.gridC5\\{[^}]*width:(\\d+)px").Groups[1].Value;
 			html = Post(html, "RESIZECOLUMN:CH:3:40");
 			Assert.Equal(int.Parse(width) + 40, int.Parse(Regex.Match(html, "\\.gridC5\\{[^}]*width:(\\d+)px").Groups[1].Value));
+		}
+	
+
+		[Fact]
+		public void StatusSectionsCustomButtonsPreviewsAndItemCommand()
+		{
+			string html = Site.Get(Page);
+			Assert.Contains("staff&nbsp;list", html);
+			Assert.Contains("made by a template", html);
+			Assert.Matches("(?s)id=\"auto~TR~0~2~preview\".*?Bob", html);
+			html = Post(html, "CUSTOM:BB:-1:0~1");
+			Assert.Contains("BarButtonClick Custom", Log(html));
+			Assert.Contains("made by a template", html);
+			string pick = Regex.Matches(html, "name=\"(grid\\$[^\"]*)\" value=\"Pick\"").Cast<Match>().ElementAt(2).Groups[1].Value;
+			Assert.Contains("ItemCommand Pick Cid", Log(Site.Post(Page, html, new Dictionary<string, string> { { pick, "Pick" } })));
 		}
 	}
 }

@@ -118,7 +118,7 @@ ASPxGridObject.prototype.GetRows = function() {
 	var prefix = this.id + "~";
 	for(var i = 0; i < all.length; i++) {
 		var id = all[i].id;
-		if(id.indexOf(prefix + "TR~") == 0 || id.indexOf(prefix + "GTR~") == 0) rows.push(all[i]);
+		if((id.indexOf(prefix + "TR~") == 0 || id.indexOf(prefix + "GTR~") == 0) && !/~preview$/.test(id)) rows.push(all[i]);
 	}
 	return rows;
 };

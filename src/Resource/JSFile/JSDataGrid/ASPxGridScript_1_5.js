@@ -19,6 +19,13 @@ function aspxGridFind(el, re) {
 	return null;
 }
 
+/* The data or group row around el; a preview row stands for the data row above it. */
+function aspxGridRow(el) {
+	var tr = aspxGridFind(el, /~G?TR~/);
+	if(tr != null && /~preview$/.test(tr.id)) tr = document.getElementById(tr.id.replace(/~preview$/, ""));
+	return tr;
+}
+
 function aspxGridOf(id) {
 	return __ASPxGridCollection.Get(id.substring(0, id.indexOf("~")));
 }
@@ -31,7 +38,7 @@ function aspxGridArg(text) {
 /* Row clicks and row buttons */
 function OnTRCl() {
 	var e = aspxGridEvent();
-	var tr = aspxGridFind(aspxGridSource(e), /~G?TR~/);
+	var tr = aspxGridRow(aspxGridSource(e));
 	if(tr == null) return;
 	var grid = aspxGridOf(tr.id);
 	if(e.detail == 2 && grid.postBackOnRowDblClick) {
@@ -47,7 +54,7 @@ function OnTRCl() {
 
 function OnRBMoveToCl(e, renderId, rowId) {
 	e = aspxGridEvent(e);
-	var tr = rowId != null ? document.getElementById(renderId + "~TR~" + rowId) || document.getElementById(renderId + "~GTR~" + rowId) : aspxGridFind(aspxGridSource(e), /~G?TR~/);
+	var tr = rowId != null ? document.getElementById(renderId + "~TR~" + rowId) || document.getElementById(renderId + "~GTR~" + rowId) : aspxGridRow(aspxGridSource(e));
 	if(tr == null) return;
 	if(e.stopPropagation) e.stopPropagation();
 	aspxGridOf(tr.id).MoveTo(tr, e.shiftKey, e.ctrlKey, true, "RB", e);
@@ -62,7 +69,7 @@ function aspxGridRowButton(action, renderId, rowId) {
 	var e = aspxGridEvent();
 	var src = aspxGridSource(e);
 	if(e != null && e.stopPropagation) e.stopPropagation();
-	var tr = aspxGridFind(src, /~G?TR~/);
+	var tr = aspxGridRow(src);
 	if(renderId == null) {
 		var el = tr || aspxGridFind(src, /headerpanel$/);
 		if(el == null) return;
