@@ -36,6 +36,8 @@
 		else auto.DataSource = Table().DefaultView;
 		auto.DataKeyField = "ID";
 		auto.DataBind();
+		groups.DataSource = Table().DefaultView;
+		groups.DataBind();
 	}
 
 	public class Item
@@ -141,6 +143,14 @@
 <h3>PagerMode Custom</h3>
 <wc:ASPxGrid id="paged" runat="server" AutoGenerateColumns="true" DataKeyField="ID" PageSize="4" PagerMode="Custom"
 	AppearanceOptions-ShowPager="true" AppearanceOptions-ShowNavigator="false" />
+<h3>Client-side expanding</h3>
+<wc:ASPxGrid id="groups" runat="server" AutoGenerateColumns="false" DataKeyField="ID" PageSize="0" BehaviorOptions-ClientSideExpanding="true">
+	<Columns>
+		<wc:BoundColumn VisibleIndex="0" DataField="ID" HeaderText="ID" />
+		<wc:BoundColumn VisibleIndex="1" DataField="Name" HeaderText="Name" />
+		<wc:BoundColumn GroupIndex="0" DataField="Dept" HeaderText="Dept" />
+	</Columns>
+</wc:ASPxGrid>
 </form>
 </body>
 </html>

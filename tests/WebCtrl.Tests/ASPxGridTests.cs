@@ -64,11 +64,13 @@ namespace WebCtrl.Tests
 			string[] rows = Rows(html);
 			Assert.Equal("grid~GTR~0~3", rows[0]);
 			Assert.Contains("avg 1,975", html);
-			int count = rows.Length;
 			html = Post(html, "EXPAND:EB:grid~GTR~0~3:");
 			Assert.Equal("grid~TR~1~3", Rows(html)[1]);
 			html = Post(html, "UNGROUP:GB:4:-1");
-			Assert.DoesNotContain("~GTR~", html);
+			Assert.DoesNotContain(Rows(html), id => id.Contains("~GTR~"));
+			// Client-side expanding posts the expanded rows back as level~key.
+			html = Site.PostBack(Page, html, "groups", "REFRESH:BB:-1:0~10", new Dictionary<string, string> { { "groupsExpandedRows", "0~2" } });
+			Assert.Equal("0~2", Site.Inputs(html)["groupsExpandedRows"]);
 		}
 	
 

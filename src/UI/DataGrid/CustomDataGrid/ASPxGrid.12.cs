@@ -102,7 +102,9 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid {
         private bool IsRowExpanded(Row row) {
             if (restoredExpandedRows != null) {
                 for (int i = 0; i < restoredExpandedRows.Count; i++) {
-                    if (CheckRowsEqual(row, restoredExpandedRows[i], false))
+                    // With client-side expanding the rows come from the posted input, keyed by
+                    // strings, as the selected rows do.
+                    if (CheckRowsEqual(row, restoredExpandedRows[i], IsClientSideExpanding()))
                         return true;
                 }
             }
