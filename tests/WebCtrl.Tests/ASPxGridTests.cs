@@ -24,9 +24,13 @@ namespace WebCtrl.Tests
 			return Regex.Match(html, "<span id=\"log\">(.*?)</span>", RegexOptions.Singleline).Groups[1].Value;
 		}
 
+		/// <summary>Posts back to the main grid as its script does, which sets the Shift and Ctrl fields to "false" unless they are given.</summary>
 		static string Post(string html, string argument, IDictionary<string, string> fields = null)
 		{
-			return Site.PostBack(Page, html, "grid", argument, fields);
+			Dictionary<string, string> all = new Dictionary<string, string> { { "gridShiftPressed", "false" }, { "gridCtrlPressed", "false" } };
+			if (fields != null)
+				foreach (KeyValuePair<string, string> field in fields) all[field.Key] = field.Value;
+			return Site.PostBack(Page, html, "grid", argument, all);
 		}
 
 		[Fact]
@@ -53,6 +57,11 @@ namespace WebCtrl.Tests
 			html = Post(html, "SORT:CH:3:");
 			Assert.Contains("ColumnSorting Name Descending", Log(html));
 			Assert.Equal(new[] { "grid~TR~0~3", "grid~TR~0~2", "grid~TR~0~1" }, Rows(html).Skip(5));
+			// Shift adds a column to the sort: Dept ascending, then Name descending within it.
+			Dictionary<string, string> shift = new Dictionary<string, string> { { "gridShiftPressed", "true" } };
+			html = Post(Post(Post(html, "SORT:CH:4:"), "SORT:CH:3:", shift), "SORT:CH:3:", shift);
+			Assert.Equal(new[] { "10", "7", "4", "1" }, Rows(html).Select(id => id.Substring(10)).Where(key => new[] { "1", "4", "7", "10" }.Contains(key)));
+			Assert.Matches("(?s)id=\"grid~CH~4\".*?sortup.gif", html);
 			// An argument that is not four parts is ignored.
 			Assert.DoesNotContain("HeaderClick", Log(Post(html, "SORT:CH:3")));
 		}
