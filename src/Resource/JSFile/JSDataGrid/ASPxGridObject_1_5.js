@@ -26,16 +26,11 @@ function ASPxGridColumnInfo(index, minWidth, headerClick, headerDragging, groupi
 
 function ASPxGridObject(id) {
 	this.id = id;
-	this.showGroupPanel = true;
-	this.showFooter = false;
-	this.statusBarCount = 0;
 	this.showArrowsOnDragging = true;
 	this.postBackOnFocusedChanged = false;
 	this.postBackOnRowDblClick = true;
 	this.readOnly = false;
-	this.allowInsert = true;
 	this.allowEdit = true;
-	this.allowDelete = true;
 	this.confirmDelete = true;
 	this.confirmDeleteMessage = "Delete record?";
 	this.multiSelection = false;
