@@ -3,10 +3,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// Site builds its one copy of the example on first use, which two test classes running at once
-// would both try.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace WebCtrl.Tests
 {
 	public class ASPxGridTests

@@ -612,7 +612,6 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid {
 		/// types. They are registered first, before images and script names are set up.
 		/// </summary>
 		public ASPxGrid() {
-			cellLessItemTypes = new System.Collections.ArrayList();
 			cellLessItemTypes.Add(ItemType.GroupPanel);
 			cellLessItemTypes.Add(ItemType.GroupItem);
 			cellLessItemTypes.Add(ItemType.Space);
