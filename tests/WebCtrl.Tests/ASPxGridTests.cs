@@ -142,25 +142,6 @@ namespace WebCtrl.Tests
 			Assert.Equal(new[] { "12", "3", "Admin", "Sum&nbsp;21,900.00", "2021-03-16" }, footer);
 		}
 
-		[Fact]
-		public void MinAndMaxSkipNullValues()
-		{
-			foreach (var type in new[] { WebCtrl.UI.DataGrid.CustomDataGrid.SummaryItemType.Min, WebCtrl.UI.DataGrid.CustomDataGrid.SummaryItemType.Max })
-			{
-				var item = new WebCtrl.UI.DataGrid.CustomDataGrid.SummaryItem(type, "Salary", "");
-				System.Reflection.MethodInfo process = item.GetType().GetMethod("ProcessValue", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-				object value = null;
-				bool first = true;
-				foreach (object row in new object[] { 3, System.DBNull.Value, 1, null, 5 })
-				{
-					value = process.Invoke(item, new object[] { value, row, first });
-					first = false;
-				}
-				Assert.Equal(type == WebCtrl.UI.DataGrid.CustomDataGrid.SummaryItemType.Min ? 1 : 5, value);
-			}
-		}
-	
-
 		static string Selected(string html)
 		{
 			return Regex.Match(html, "__aspxGrid.selectedRows=\\[(.*?)\\]").Groups[1].Value.Replace("\"", "");

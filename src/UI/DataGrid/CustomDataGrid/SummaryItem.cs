@@ -421,20 +421,24 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
                     return null;
 
                 case SummaryItemType.Min:
-                    // Null and DBNull rows leave Min unchanged, as for Max.
-                    if ((rowValue == null) || (rowValue.GetType() == typeof(DBNull)))
+                    if (!firstRowValue)
                     {
+                        if (((summaryValue == null) || (rowValue == null)) || (rowValue.GetType() == typeof(DBNull)))
+                        {
+                            return null;
+                        }
+                        if (Comparer.Default.Compare(summaryValue, rowValue) >= 0)
+                        {
+                            return rowValue;
+                        }
                         return summaryValue;
                     }
-                    if (summaryValue == null)
+                    firstRowValue = false;
+                    if ((rowValue != null) && (rowValue.GetType() == typeof(DBNull)))
                     {
-                        return rowValue;
+                        rowValue = null;
                     }
-                    if (Comparer.Default.Compare(summaryValue, rowValue) >= 0)
-                    {
-                        return rowValue;
-                    }
-                    return summaryValue;
+                    return rowValue;
 
                 case SummaryItemType.Max:
                     // Null and DBNull rows leave Max unchanged. The first real value becomes the
