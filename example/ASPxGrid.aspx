@@ -58,6 +58,16 @@
 		paged.DataBind();
 	}
 
+	// Only one page is bound, so the page turns it on the pager's next and previous page buttons.
+	void OnPagedBarButtonClick(object sender, BarButtonClickEventArgs e)
+	{
+		int step = e.BarButton.BarButtonType == BarButtonType.MoveNextPage ? 1 : e.BarButton.BarButtonType == BarButtonType.MovePrevPage ? -1 : 0;
+		if (step == 0) return;
+		if (paged.SelectPagerIndex + step >= 0 && paged.SelectPagerIndex + step < paged.PageCount)
+			paged.SelectPagerIndex += step;
+		e.Handled = true;
+	}
+
 	void Log(string text) { log.Text += text + "; "; }
 	void OnItemCommand(object sender, ItemCommandEventArgs e) { Log("ItemCommand " + e.CommandName + " " + e.CommandArgument); }
 	void OnRowClick(object sender, RowClickEventArgs e) { Log("RowClick " + e.Row.KeyValue); }
@@ -142,7 +152,7 @@
 	BehaviorOptions-PostBackOnFocusedChanged="true" OnRowClick="OnRowClick" OnRowButtonClick="OnRowButtonClick" />
 <h3>PagerMode Custom</h3>
 <wc:ASPxGrid id="paged" runat="server" AutoGenerateColumns="true" DataKeyField="ID" PageSize="4" PagerMode="Custom"
-	AppearanceOptions-ShowPager="true" AppearanceOptions-ShowNavigator="false" />
+	AppearanceOptions-ShowPager="true" AppearanceOptions-ShowNavigator="false" OnBarButtonClick="OnPagedBarButtonClick" />
 <h3>Client-side expanding</h3>
 <wc:ASPxGrid id="groups" runat="server" AutoGenerateColumns="false" DataKeyField="ID" PageSize="0" BehaviorOptions-ClientSideExpanding="true">
 	<Columns>

@@ -35,7 +35,7 @@
 <wc:UCTreeView id="treeNav" runat="server" Width="300" DataValueField="NodeID" DataParentValueField="ParentID"
 	DataTextField="Name" TopParentValue="0" ExpandLevel="1" IsShowCheckBox="true"
 	SelectCheckedBoxType="ParentAndChildren" NodeOperation="Navigate" NavigateUrl="Default.aspx" Target="_blank" />
-<h3>Click command (posts back), parents only open and close, one branch open at a time, one box at a time</h3>
+<h3>Click command (posts back), parents only open and close, one branch open at a time, each box ticked by itself (not its parents or children)</h3>
 <wc:UCTreeView id="treeCmd" runat="server" Width="300" DataValueField="NodeID" DataParentValueField="ParentID"
 	DataTextField="Name" TopParentValue="0" IsShowCheckBox="true" SelectCheckedBoxType="One" ExpandType="OneItem"
 	NodeOperation="ClickCommand" CommandName="__doPostBack('treeCmd','')" IsNavigateParent="false" />

@@ -6,18 +6,20 @@
 	{
 		// The same kind of rules, given three ways: a string in the markup (valString),
 		// the ValidatorEntitys collection (valCollection) and an XML file (valXml).
-		// The collection is not kept in view state, so it is filled on every request.
+		// The collection is kept in view state, so it is filled on the first request only. An entity
+		// saves only what is set once it is in the collection, so it is added first.
+		if (!IsPostBack)
 		{
 			ValidatorEntity price = new ValidatorEntity();
+			valCollection.ValidatorEntitys.Add(price);
 			price.ControlID = "txtPrice";
 			price.LabelName = "Price";
 			price.ValidatorEnum = ValidatorEnum.Decimal;
-			valCollection.ValidatorEntitys.Add(price);
 			ValidatorEntity born = new ValidatorEntity();
+			valCollection.ValidatorEntitys.Add(born);
 			born.ControlID = "txtBorn";
 			born.LabelName = "Born";
 			born.ValidatorEnum = ValidatorEnum.DateTime;
-			valCollection.ValidatorEntitys.Add(born);
 		}
 		valXml.ValidatorEntityString = valXml.sGetValidatorEntityString(Server.MapPath("~/Validator.xml"));
 		if (IsPostBack)

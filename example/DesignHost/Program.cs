@@ -76,6 +76,7 @@ class Program
 		gridDesigner.GetTemplateEditingVerbs()[0].Invoke();
 		Console.WriteLine("== HeaderTemplate saved: " + ((TemplateFrame)gridDesigner.ActiveTemplateEditingFrame).Content["HeaderTemplate"]);
 		gridDesigner.ExitTemplateMode(false, false, false);
+		Console.WriteLine("== ASPxGrid1 with the edited template\n" + gridDesigner.GetDesignTimeHtml() + "\n");
 
 		foreach (DesignerVerb verb in gridDesigner.Verbs)
 		{

@@ -203,6 +203,7 @@ namespace DesignHost
 		{
 			TemplateBuilder builder = new TemplateBuilder();
 			builder.Text = text;
+			builder.AppendLiteralString(text);
 			__result = builder;
 			return false;
 		}

@@ -94,6 +94,11 @@ namespace WebCtrl.Tests
 			// PagerMode Custom: the page binds the rows of the selected page itself.
 			html = Site.PostBack(Page, html, "paged", "GOTOPAGE:PI:3:0~2");
 			Assert.Equal(new[] { "paged~TR~0~9", "paged~TR~0~10", "paged~TR~0~11", "paged~TR~0~12" }, Rows(html, "paged"));
+			// Its next and previous page buttons are turned by the page's BarButtonClick.
+			html = Site.PostBack(Page, html, "paged", "PREVPAGE:BB:-1:0~0");
+			Assert.Equal(new[] { "paged~TR~0~5", "paged~TR~0~6", "paged~TR~0~7", "paged~TR~0~8" }, Rows(html, "paged"));
+			html = Site.PostBack(Page, Site.PostBack(Page, html, "paged", "NEXTPAGE:BB:-1:0~1"), "paged", "NEXTPAGE:BB:-1:0~1");
+			Assert.Equal(new[] { "paged~TR~0~9", "paged~TR~0~10", "paged~TR~0~11", "paged~TR~0~12" }, Rows(html, "paged"));
 		}
 	
 

@@ -71,6 +71,8 @@ namespace WebCtrl.Tests
 
 			Assert.Equal("<b>buy</b>", ((TemplateFrame)designer.ActiveTemplateEditingFrame).Content["ItemTemplate"]);
 			Assert.Equal("", ((TemplateFrame)designer.ActiveTemplateEditingFrame).Content["HeaderTemplate"]);
+			designer.ExitTemplateMode(false, false, false);
+			Assert.Contains("<b>buy</b>", designer.GetDesignTimeHtml());
 		}
 
 		[Fact]

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Xunit;
 
 namespace WebCtrl.Tests
@@ -5,7 +6,7 @@ namespace WebCtrl.Tests
 	public class ValidatorTests
 	{
 		// Fills the form, clicks Save and notes what the click did: the alert, or the submit.
-		const string Check = @"
+		const string Form = @"
 var said = [];
 window.alert = function (m) { said.push(m); };
 document.forms[0].addEventListener('submit', function (e) { e.preventDefault(); said.push('submit'); });
@@ -17,6 +18,8 @@ function tryWith(id, value) {
 	document.getElementById('btnSave').click();
 	out.push((id || 'all good') + '=' + said.join('/'));
 }
+";
+		const string Check = Form + @"
 tryWith('');
 tryWith('txtName', ' ');
 tryWith('txtAge', '1.5');
@@ -45,6 +48,16 @@ tryWith('txtAge', '17');";
 				"txtNote=Note is too long.",
 				"txtAge=submit",
 				"txtAge=Age must be 18 or more." }, results);
+		}
+
+		[Fact]
+		public void CollectionRulesFilledOnTheFirstRequestStayAfterAPostback()
+		{
+			string html = Site.Post("Validator.aspx", Site.Get("Validator.aspx"), new Dictionary<string, string> { { "btnOther", "Save without checks" } });
+			Assert.Contains("Saved: ", html);
+			// The markup's string rules stay too.
+			Assert.Equal(new[] { "txtPrice=Price must be a number.", "txtName=Please enter a name." },
+				Site.Browse(html, Form + "tryWith('txtPrice', '1x'); tryWith('txtName', ' ');"));
 		}
 	}
 }

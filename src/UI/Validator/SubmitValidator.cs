@@ -320,6 +320,22 @@ namespace WebCtrl.UI.Validator
 			}
 		}
 
+		// In Collection mode the collection's state is kept beside the control's own; the other
+		// modes rebuild the collection from their string.
+		protected override object SaveViewState()
+		{
+			object entitysState = validatorEntityCollection == null || ValidatorUseType != ValidatorUseType.Collection ? null : ((IStateManager)validatorEntityCollection).SaveViewState();
+			return new Pair(base.SaveViewState(), entitysState);
+		}
+
+		protected override void LoadViewState(object savedState)
+		{
+			Pair state = (Pair)savedState;
+			base.LoadViewState(state == null ? null : state.First);
+			if (state != null && state.Second != null)
+				((IStateManager)ValidatorEntitys).LoadViewState(state.Second);
+		}
+
 		/// <summary>
 		/// 从xml配置文件取得验证字符串
 		/// </summary>
