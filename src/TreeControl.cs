@@ -181,11 +181,10 @@ namespace WebCtrl
 						break;	
 				}
 
-				// This overrides the switch above, so a parent row's ImageType is only ever TPlus
-				// or LPlus.
+				// This repeats the switch above for the child positions 1 and 2.
 				if(nNodePosType == 1)
 					drNode["ImageType"] = "TPlus";
-				else
+				else if(nNodePosType == 2)
 					drNode["ImageType"] = "LPlus";
 				
 				// 节点添加到树型节点表中				
