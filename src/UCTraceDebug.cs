@@ -33,9 +33,9 @@ namespace WebCtrl
 		public UCTraceDebug()
 		{
 			nMyDebugLevel = 0;	
-			// Reads LogFilePath from appSettings; if the key is absent the path is null, which is
-			// not equal to "" and so skips the fallback folder.
-			sLogCurPath = ConfigurationSettings.AppSettings["LogFilePath"];
+			// Reads LogFilePath from appSettings; if the key is absent the path is set to "",
+			// which selects the fallback folder.
+			sLogCurPath = ConfigurationSettings.AppSettings["LogFilePath"] ?? "";
 		}
 
 		// 接口实现函数：
