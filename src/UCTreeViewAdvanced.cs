@@ -435,7 +435,7 @@ namespace WebCtrl
 				{
 					for(int i=0; drArray !=null && i<drArray.Length ; i++)
 					{
-						sValue = sValue + "," + drArray[i][this.DataValueField];
+						sValue = sValue + ",'" + drArray[i][this.DataValueField].ToString().Replace("'","''") + "'";
 						tabLayer.Rows.Add(drArray[i].ItemArray);
 						// Removing the row from the copy is what stops it being selected again in
 						// a later pass.
@@ -445,7 +445,7 @@ namespace WebCtrl
 					{
 						sValue = sValue.Substring(1);
 					}
-					// Ids go into the IN list exactly as their text, for example "in (1,2,3)".
+					// Ids go into the IN list as quoted text, for example "in ('1','2','3')".
 					sValue  = " or Convert([" + this.DataParentValueField +"], 'System.String') in (" + sValue+")";
 					if(tabLayer.Rows.Count>0)
 					{
