@@ -1508,8 +1508,8 @@ namespace WebCtrl
 		#region protected 将Color对象转换成16进制格式
 		/// <summary>
 		/// Returns the color as "#rrggbb". The alpha byte is cut off by keeping only the last six
-		/// hex digits. An argument that gives "#000000" is returned as "transparent", which means
-		/// pure black, at any alpha, cannot be written out as a color.
+		/// hex digits. An argument whose ARGB value is 0, such as Color.Empty, is returned as
+		/// "transparent".
 		/// </summary>
 		public string sGetColorHex(Color color)
 		{
@@ -1530,7 +1530,7 @@ namespace WebCtrl
 
 			p_sHex="#"+p_sHex;
 
-			if(p_sHex=="#000000")
+			if(color.ToArgb()==0)
 			{
 				p_sHex="transparent";
 			}
@@ -1672,7 +1672,7 @@ namespace WebCtrl
 			// The pattern matches an empty string and also runs of numbers separated by spaces. A
 			// leading minus sign does not match, so negative numbers are never grouped. Passing
 			// null throws.
-			Regex regex =new Regex(@"^((\s*\d+\.?\d*\s*)*)$");
+			Regex regex =new Regex(@"^(?:\s|\d\.?)*$");
 			bMatch = regex.IsMatch(sNum,0);
 			return bMatch;
 		}
