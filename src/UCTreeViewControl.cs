@@ -1536,6 +1536,8 @@ namespace WebCtrl
 						break;
 					}
 					case "Decimal" :
+					case "Double" :
+					case "Single" :
 					case "Float" :
 					case "Money" :
 					case "SmallMoney" :
@@ -1551,6 +1553,8 @@ namespace WebCtrl
 					case "Char" :
 					case "NChar" :
 					case "NText" :
+					case "DateTime" :
+					case "Boolean" :
 					case "String" :	
 					{
 						if ( sValue != null && sValue!= "" )
@@ -1725,11 +1729,11 @@ namespace WebCtrl
 					}
 
                     // Levels are reset before the XML is written, so the files carry the adjusted
-                    // values. The cast here runs for string sources too.
-                    nReSetLevel((DataTable)objDataSourceCopy);
-
+                    // values. Only table sources are reset.
 					if (t.Name == "DataTable")
 					{
+						nReSetLevel((DataTable)objDataSourceCopy);
+
 						nSaveXml((DataTable)objDataSourceCopy, 1);
 					}
 
