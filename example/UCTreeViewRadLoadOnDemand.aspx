@@ -4,7 +4,7 @@
 <script runat="server">
 	void Page_Load(object sender, EventArgs e)
 	{
-		// The table stays in the cache: NodeExpand postbacks fill the branches from it.
+		// The table stays in the session: NodeExpand postbacks fill the branches from it.
 		if (!IsPostBack)
 		{
 			DataTable table = new DataTable();

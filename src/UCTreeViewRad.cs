@@ -72,11 +72,11 @@ namespace WebCtrl
 		[System.ComponentModel.Category("Data"), System.ComponentModel.DefaultValue(null), System.ComponentModel.Description("用来填充列表中各个项的数据源。"), System.ComponentModel.Bindable(true)]
 		public object DataSource
 		{
-			// The table is kept under the fixed cache key "DataSource", so it is shared by every
-			// instance and every request in the application, not per page.
+			// The table is kept in the user's session under a key for this control, so each user
+			// and each control has its own entry.
 			get
 			{
-				object oDataSource = this.Page.Cache["DataSource"];
+				object oDataSource = this.Page.Session["DataSource_" + this.UniqueID];
 				if (oDataSource == null)
 				{
 					return null;
@@ -85,7 +85,7 @@ namespace WebCtrl
 			}
 			set
 			{
-				this.Page.Cache["DataSource"] = value;
+				this.Page.Session["DataSource_" + this.UniqueID] = value;
             }
 		}
 		/// <summary>
@@ -705,8 +705,8 @@ namespace WebCtrl
                 ds.Tables.Add((DataTable)this.DataSource) ;
                 ds.Relations.Add("NodeRelation",ds.Tables[0].Columns[this.DataValueField], ds.Tables[0].Columns[this.DataParentValueField]);
             }
-            // The value is not quoted here, so this filter only works when the values are numeric.
-            DataRow[] drChild = dt.Select(this.DataParentValueField + " = " + e.NodeClicked.Value) ;
+            // The value is quoted, with embedded quotes doubled, so text and numeric keys both work.
+            DataRow[] drChild = dt.Select(this.DataParentValueField + " = '" + e.NodeClicked.Value.Replace("'", "''") + "'") ;
 
             // Clearing first keeps repeated expands from adding the children twice.
             e.NodeClicked.Nodes.Clear();
@@ -726,7 +726,7 @@ namespace WebCtrl
             if (!this.Page.IsPostBack || !this.LoadStatus)
             {
                 if (!this.LoadOnDemand)
-                    this.Page.Cache.Remove("DataSource");
+                    this.Page.Session.Remove("DataSource_" + this.UniqueID);
             }
 
             // Selection and expansion run on the tree as rebuilt in OnPreRender; every ancestor of

@@ -106,10 +106,17 @@ namespace WebCtrl.Tests
 	/// <summary>Lives in the site's application domain and runs its requests.</summary>
 	public class Host : MarshalByRefObject
 	{
+		// The session cookie, as a browser keeps it: a GET comes as a new visitor, and a post
+		// sends the cookie that the site set.
+		string cookie;
+
 		public string Process(string page, string query, string body, string contentType)
 		{
 			StringWriter output = new StringWriter();
-			HttpRuntime.ProcessRequest(new Request(page, query, body, contentType ?? "application/x-www-form-urlencoded", output));
+			if (body == null) cookie = null;
+			Request request = new Request(page, query, body, contentType ?? "application/x-www-form-urlencoded", output, cookie);
+			HttpRuntime.ProcessRequest(request);
+			cookie = request.Cookie ?? cookie;
 			return output.ToString();
 		}
 
@@ -124,11 +131,13 @@ namespace WebCtrl.Tests
 	{
 		readonly byte[] body;
 		readonly string contentType;
+		public string Cookie;
 
-		public Request(string page, string query, string body, string contentType, TextWriter output) : base(page, query, output)
+		public Request(string page, string query, string body, string contentType, TextWriter output, string cookie) : base(page, query, output)
 		{
 			if (body != null) this.body = Encoding.UTF8.GetBytes(body);
 			this.contentType = contentType;
+			Cookie = cookie;
 		}
 
 		public override string GetHttpVerbName()
@@ -140,7 +149,20 @@ namespace WebCtrl.Tests
 		{
 			if (body != null && index == HeaderContentType) return contentType;
 			if (body != null && index == HeaderContentLength) return body.Length.ToString();
+			if (index == HeaderCookie) return Cookie;
 			return base.GetKnownRequestHeader(index);
+		}
+
+		public override void SendKnownResponseHeader(int index, string value)
+		{
+			if (index == HeaderSetCookie) Cookie = value.Split(';')[0];
+			base.SendKnownResponseHeader(index, value);
+		}
+
+		public override void SendUnknownResponseHeader(string name, string value)
+		{
+			if (name == "Set-Cookie") Cookie = value.Split(';')[0];
+			base.SendUnknownResponseHeader(name, value);
 		}
 
 		public override byte[] GetPreloadedEntityBody()
