@@ -76,10 +76,10 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
 						writer.WriteLineNoTabs(""); writer.Write("." + GetColumnAlternatingCellNS4StyleName(i) + "{" + GetStyleHtml(GetColumnCellsNS4StyleAttributes(c, true, false, false)) + "}");
 						// The selected-cell style is written only when multi-selection is on or
 						// the focused row is a data row, meaning its level equals the group count.
-						// With multi-selection on and nothing focused, focused is null at the
-						// EvenOdd read.
+						// With multi-selection on and nothing focused, the non-alternating
+						// style is used.
 						if(BehaviorOptions.EnableMultiSelection || (focused != null && focused.Level == groupColumns.Count)) {
-							writer.WriteLineNoTabs(""); writer.Write("." + GetColumnSelectedCellNS4StyleName(i) + "{" + GetStyleHtml(GetColumnCellsNS4StyleAttributes(c, focused.EvenOdd == EvenOdd.Even, false, true)) + "}");
+							writer.WriteLineNoTabs(""); writer.Write("." + GetColumnSelectedCellNS4StyleName(i) + "{" + GetStyleHtml(GetColumnCellsNS4StyleAttributes(c, focused != null && focused.EvenOdd == EvenOdd.Even, false, true)) + "}");
 						}
 						if(AppearanceOptions.ShowFooter) {
 							writer.WriteLineNoTabs(""); writer.Write("." + GetFooterCellNS4StyleName(i) + "{" + GetStyleHtml(GetFooterCellNS4StyleAttributes(c)) + "}");
