@@ -992,7 +992,7 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
 					if(shiftPressed != "true")
 						FocusedRow.Selected = !FocusedRow.Selected;
 					if(shiftPressed == "true") {
-						bool moveDown = FocusedRow.Index > oldFocusedRow.Index;
+						bool moveDown = oldFocusedRow != null && FocusedRow.Index > oldFocusedRow.Index;
 						while(oldFocusedRow != null && oldFocusedRow != FocusedRow) {
 							int next = moveDown ? GetNextVisibleIndex(oldFocusedRow.Index) : GetPrevVisibleIndex(oldFocusedRow.Index);
 							if(next >= 0) {
