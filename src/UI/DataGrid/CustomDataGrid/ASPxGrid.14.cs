@@ -287,7 +287,7 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid {
 				return CompareStrings((string)val1, (string)val2, partial, ignoreCase);
 			else
 				if (convertToString)
-					return CompareStrings(val1.ToString(), val2.ToString(), partial, ignoreCase);
+					return CompareStrings(Convert.ToString(val1), Convert.ToString(val2), partial, ignoreCase);
 				else
 					return object.Equals(val1, val2);
 		}
@@ -724,7 +724,7 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid {
                                 bool doCycling = this.SearchOptions.KeepSearching && restoredSearchString != null && restoredSearchColumn == searchColumn && searchString.StartsWith(restoredSearchString);
                                 // Search values are always compared as strings, using a prefix
                                 // match.
-                                Row searchRow = SearchRow(column, searchString, true, true, this.SearchOptions.IgnoreCase, this.SearchOptions.SearchForward, this.SearchOptions.StartFromFirst && !doCycling, doCycling, this.SearchOptions.CycleSearching);
+                                Row searchRow = SearchRow(column, searchString, true, true, this.SearchOptions.IgnoreCase, this.SearchOptions.SearchForward, this.SearchOptions.StartFromFirst && !doCycling, doCycling && searchString == restoredSearchString, this.SearchOptions.CycleSearching);
                                 AfterSearchEventArgs ase = new AfterSearchEventArgs(searchRow);
                                 OnAfterSearch(ref ase);
                                 // When nothing is found, focus stays where it was. AfterSearch is
