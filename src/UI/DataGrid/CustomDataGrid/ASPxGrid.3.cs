@@ -648,10 +648,9 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
             get
             {
                 object totalVisibleCount = ViewState["TotalVisCount"];
-                // With no value set, the total falls back to a ceiling division of the loaded
-                // visible count by PageSize.
+                // With no value set, the total falls back to the loaded visible count.
                 if(totalVisibleCount == null)
-                    return (visibleCount/PageSize) + ((visibleCount%PageSize > 0) ? 1 : 0);
+                    return visibleCount;
                 else 
                     return (int)totalVisibleCount;
             }
