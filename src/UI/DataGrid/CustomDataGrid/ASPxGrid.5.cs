@@ -830,8 +830,7 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
 				if (ButtonBars[i].VerticalPosition == VerticalPosition.Bottom &&
 					ButtonBars[i].ButtonBarType != ButtonBarType.Pager)
 				{
-					// Bottom bars are created in the frame table but not added to itemCollection.
-					CreateButtonBarItem(frameTable, ButtonBars[i], false);
+					itemCollection.Add(CreateButtonBarItem(frameTable, ButtonBars[i], false));
 				}
 			}
 
