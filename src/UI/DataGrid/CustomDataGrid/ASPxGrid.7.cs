@@ -591,9 +591,9 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid {
 					(newCell as ASPxGridPreviewCell).DataItem = previewItem.DataItem;
 					previewTemplate.InstantiateIn(newCell);
 				}
-				// The preview spans every non-button column, including the group indent cells
-				// added above.
-				newCell.ColumnSpan = internalColumns.Count - rowBtnColumnCount;
+				// The preview spans every non-button column except the group indent cells added
+				// above.
+				newCell.ColumnSpan = internalColumns.Count - rowBtnColumnCount - level;
 				previewItem.Cells.Add(newCell);
 			}
 		}
