@@ -137,7 +137,7 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
 									// option being off is enough.
 									if(!c.EnableHeaderClick || !this.BehaviorOptions.EnableHeaderClick)
 										this.RenderHiddenInput(writer , "",  this.RenderID + "Column" + c.Index + "DisableHeaderClick" , "");
-									if(!this.internalColumns[i].EnableHeaderDragging || !this.IsHeaderDraggingEnabled())
+									if(!c.EnableHeaderDragging || !this.IsHeaderDraggingEnabled())
 										this.RenderHiddenInput(writer , "",  this.RenderID + "Column" + c.Index + "DisableHeaderDragging" , "");
 								}
 							}
