@@ -345,7 +345,7 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
             {
                 case "ButtonBar": return typeof(ButtonBar);
                 case "StatusBar": return typeof(StatusBar);
-                default: return typeof(ButtonBar);
+                default: return barType == BarType.StatusBar ? typeof(StatusBar) : typeof(ButtonBar);
             }
         }
         /// <summary>
@@ -522,7 +522,7 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
             if (source != null)
             {
                 barType = source.BarType;
-                style = new TableItemStyle();
+                CreateStyle();
                 style.CopyFrom(source.Style);
                 Height = source.Height;
             }
