@@ -220,6 +220,7 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid {
 				this.ButtonBarType = buttonBar.ButtonBarType;
 				this.VerticalIndent = buttonBar.VerticalIndent;
 				this.VerticalPosition = buttonBar.VerticalPosition;
+				this.HorizontalPosition = buttonBar.HorizontalPosition;
 				this.BtnHeight = buttonBar.BtnHeight;
 				this.BtnWidth = buttonBar.BtnWidth;
 				this.BtnBackColor = buttonBar.BtnBackColor;
