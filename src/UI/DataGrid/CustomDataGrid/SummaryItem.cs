@@ -22,8 +22,8 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
         private int columnHandle;
         private SummaryItemCollection owner = null;
         /// <summary>
-        /// Caches the text of DisplayFormat before the first '{', '0' or '}'. Only the
-        /// DisplayFormat setter updates these fields.
+        /// Caches the text of DisplayFormat before the first '{', '0' or '}'. The
+        /// DisplayFormat setter and LoadViewState update these fields.
         /// </summary>
         private string displayFormatBeginning;
         private string displayFormatEnd;
@@ -84,7 +84,7 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
                         // text is also treated as a separator.
                         string[] strParts = value.Split('{', '0', '}');
                         this.displayFormatBeginning = ((strParts.Length > 0) ? strParts[0] : "");
-                        this.displayFormatEnd = ((strParts.Length > 1) ? strParts[1] : "");
+                        this.displayFormatEnd = ((strParts.Length > 1) ? strParts[strParts.Length - 1] : "");
                     }
                     else
                     {
@@ -423,9 +423,13 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
                 case SummaryItemType.Min:
                     if (!firstRowValue)
                     {
-                        if (((summaryValue == null) || (rowValue == null)) || (rowValue.GetType() == typeof(DBNull)))
+                        if ((rowValue == null) || (rowValue.GetType() == typeof(DBNull)))
                         {
-                            return null;
+                            return summaryValue;
+                        }
+                        if (summaryValue == null)
+                        {
+                            return rowValue;
                         }
                         if (Comparer.Default.Compare(summaryValue, rowValue) >= 0)
                         {
@@ -520,6 +524,9 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
             if (savedState != null)
             {
                 ((IStateManager)ViewState).LoadViewState(savedState);
+                string[] strParts = DisplayFormat.Split('{', '0', '}');
+                this.displayFormatBeginning = strParts[0];
+                this.displayFormatEnd = ((strParts.Length > 1) ? strParts[strParts.Length - 1] : "");
                 // Loading state counts as a change, so the owning collection recomputes and
                 // notifies the grid.
                 Changed();
