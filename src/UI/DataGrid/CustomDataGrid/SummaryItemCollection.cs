@@ -426,7 +426,7 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
             object[] objArray1 = new object[this.items.Count];
             for (int num1 = 0; num1 < this.items.Count; num1++)
             {
-                objArray1[num1] = (this.items[num1] as IStateManager).SaveViewState();
+                objArray1[num1] = (this.items[num1] != null) ? (this.items[num1] as IStateManager).SaveViewState() : null;
             }
             return objArray1;
         }
@@ -438,7 +438,10 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
             this.marked = true;
             for (num1 = 0; num1 < this.items.Count; num1++)
             {
-                (this.items[num1] as IStateManager).TrackViewState();
+                if (this.items[num1] != null)
+                {
+                    (this.items[num1] as IStateManager).TrackViewState();
+                }
             }
         }
     }
