@@ -182,6 +182,12 @@ namespace WebCtrl.UI.DataGrid
 			// every column.
 			ArrayList arr = arrIncorpDataFieldIndex;
 
+			if (IncorpIndex < 0)
+			{
+				base.RenderContents(writer);
+				return;
+			}
+
 			for(int m = 0 ; m < Items.Count ; m ++)
 			{
 				// 不是数据行的情况
@@ -196,6 +202,9 @@ namespace WebCtrl.UI.DataGrid
 
 				// 合并字段列
 				string sIncorpStr = Items[m].Cells[IncorpIndex].Text;
+				// A ButtonColumn keeps its text in the child button control
+				if (sIncorpStr == "" && Items[m].Cells[IncorpIndex].Controls.Count > 0 && Items[m].Cells[IncorpIndex].Controls[0] is IButtonControl)
+					sIncorpStr = ((IButtonControl)Items[m].Cells[IncorpIndex].Controls[0]).Text;
 				
 				// 1.非空行，则重新设开始行和已经相同的行字段
 				if (sIncorpStr != "" && sIncorpStr != "&nbsp;" )
