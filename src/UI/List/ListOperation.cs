@@ -161,9 +161,8 @@ namespace WebCtrl.UI.List
 				{
 					string sLevel = ConfigurationSettings.AppSettings["DebugLevel"];
 					string sPath = ConfigurationSettings.AppSettings["LogFilePath"];
-					// An empty DebugLevel leaves the logger null. A missing key gives null, which
-					// is not equal to "", so int.Parse(null) throws.
-					if (sLevel != "")
+					// An empty or missing DebugLevel leaves the logger null.
+					if (sLevel != null && sLevel != "")
 						itracedebugUC = new UCTraceDebug(int.Parse(sLevel), sPath);
 				}
 				return itracedebugUC;
@@ -751,10 +750,13 @@ namespace WebCtrl.UI.List
 					else
 					{
 						// If no option value matches, the template's selection is cleared and the
-						// value is only logged. This relies on DebugLevel being configured;
-						// otherwise ITraceDebugUC stays null.
-						ITraceDebugUC.nWriteLog(3, "列表操作类", @"ListOperation.cs/ListOperation, nSetNodeValue", "不存在option节点(注：option及属性value度需要小写！)");
-						ITraceDebugUC.nWriteLog(3, "列表操作类", @"ListOperation.cs/ListOperation, nSetNodeValue", "sValue=" + sValue);
+						// value is only logged. The log is written only when DebugLevel is
+						// configured; otherwise ITraceDebugUC stays null.
+						if (ITraceDebugUC != null)
+						{
+							ITraceDebugUC.nWriteLog(3, "列表操作类", @"ListOperation.cs/ListOperation, nSetNodeValue", "不存在option节点(注：option及属性value度需要小写！)");
+							ITraceDebugUC.nWriteLog(3, "列表操作类", @"ListOperation.cs/ListOperation, nSetNodeValue", "sValue=" + sValue);
+						}
 					}
 				}
 					break;
@@ -952,7 +954,8 @@ namespace WebCtrl.UI.List
 			// 2 判断使用哪张数据表
 			if (bUseOriginal == true)
 			{
-				ITraceDebugUC.nWriteLog(2, "列表操作类", @"ListOperation.cs/ListOperation, OnLoad", "校验初始表中的控件名称");
+				if (ITraceDebugUC != null)
+					ITraceDebugUC.nWriteLog(2, "列表操作类", @"ListOperation.cs/ListOperation, OnLoad", "校验初始表中的控件名称");
 
 				// An OriginalDataTable replaces the posted rows, and all of them get status "0".
 				// The flag is cleared after use, so this applies only to the render in which it
