@@ -283,6 +283,8 @@ namespace WebCtrl.UI.List
 					string sSaveFilePath = sGetSaveFilePath(sFactPathRoot);
 					//构建文件路径
 					string sDocumentPath = sSaveFilePath + dtrSource[i]["DocumentPath"].ToString();
+					//Unicode解码
+					sDocumentPath = this.Page.Server.UrlDecode(sDocumentPath);
 					if(File.Exists(sDocumentPath))
 					{
 						File.Delete(sDocumentPath);
@@ -1031,15 +1033,15 @@ namespace WebCtrl.UI.List
 			//检查列是否存在
 			if(!dtRelationDoc.Columns.Contains("TempID") || !dtRelationDoc.Columns.Contains("RelationID") || !dtRelationDoc.Columns.Contains("RelationType"))
 			{
-				bResult = false;
+				return false;
 			}
 			if(!dtRelationDoc.Columns.Contains("CreateDate") || !dtRelationDoc.Columns.Contains("Creator") || !dtRelationDoc.Columns.Contains("DocumentName"))
 			{
-				bResult = false;
+				return false;
 			}
 			if(!dtRelationDoc.Columns.Contains("DocumentPath") || !dtRelationDoc.Columns.Contains(StatusColumnName))
 			{
-				bResult = false;
+				return false;
 			}
 			//检查表结构是否匹配
 			if(dtRelationDoc.Columns["TempID"].DataType != System.Type.GetType("System.Int32"))
@@ -1124,6 +1126,20 @@ namespace WebCtrl.UI.List
 			}
 			return false;
 		}
+
+		/// <summary>
+		/// 检查文件后缀是否允许保存
+		/// </summary>
+		/// <param name="sHousingType">文件后缀</param>
+		/// <returns>是否允许</returns>
+		private static bool bIsSafeHousingType(string sHousingType)
+		{
+			string sType = sHousingType.ToLower().TrimEnd('.', ' ');
+			if(sType.IndexOf(":") > - 1)
+				return false;
+			string[] sBlocked = new string[]{".aspx",".asp",".asa",".asax",".ascx",".ashx",".asmx",".axd",".cer",".cdx",".config",".cshtml",".vbhtml",".master",".rem",".soap",".svc",".shtml",".shtm",".stm",".htr",".idc",".php",".jsp"};
+			return Array.IndexOf(sBlocked, sType) < 0;
+		}
 		#endregion
 
 		#region 事件处理
@@ -1143,7 +1159,7 @@ namespace WebCtrl.UI.List
 				string sVisualFilePath = sGetVisualFilePath(sFactPathRoot);
 				if(e.Item.Cells[5].Text.Trim() == e.Item.Cells[1].Text.Trim() && e.Item.Cells[5].Text.Trim().IndexOf("://") > - 1)
 				{
-					sVisualFilePath = e.Item.Cells[5].Text.Trim();
+					sVisualFilePath = this.Page.Server.HtmlEncode(e.Item.Cells[5].Text.Trim());
 				}
 				else
 				{
@@ -1153,7 +1169,7 @@ namespace WebCtrl.UI.List
 				string strID = strName + e.Item.ItemIndex.ToString();
 				e.Item.Cells[0].Text = "<input type = 'checkbox' id = '" + strID + "' name = '" + strName + "' onclick = 'fSelectItem(\"" + strID + "\",\"" + txtSelectIDs.ID + "\")' value = '" + e.Item.Cells[4].Text + "'>";
 				//把链接里的文件名加上链接，格式化时间
-				e.Item.Cells[1].Text = "<a href = '" + sVisualFilePath + "' target='_blank'>" + e.Item.Cells[1].Text + "</a>";
+				e.Item.Cells[1].Text = "<a href = '" + sVisualFilePath + "' target='_blank'>" + this.Page.Server.HtmlEncode(e.Item.Cells[1].Text) + "</a>";
 				e.Item.Cells[3].Text = System.Convert.ToDateTime(e.Item.Cells[3].Text).ToString("yyyy年MM月dd日");
 			}
 		}
@@ -1202,6 +1218,10 @@ namespace WebCtrl.UI.List
 					if(sPostedFilePath.LastIndexOf(".") > - 1)
 					{
 						sHousingType = sPostedFilePath.Substring(sPostedFilePath.LastIndexOf("."));
+					}
+					if(! bIsSafeHousingType(sHousingType))
+					{
+						return;
 					}
 					sSaveFileName += sHousingType;
 					//获取最终的保存地址
