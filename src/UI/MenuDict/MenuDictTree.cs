@@ -22,6 +22,8 @@ namespace WebCtrl.UI.MenuDict
 	
 	public class MenuDictTree : System.Web.UI.WebControls.WebControl
 	{
+		private DataTable dtDataSource = null;
+
 		#region 对外提供属性
 		[ 
 		Description("用来填充列表中各个项的数据源。"),
@@ -33,19 +35,18 @@ namespace WebCtrl.UI.MenuDict
 		{
 			get
 			{
-				// The table is kept in Page.Cache under the fixed key "DataSource", so it is
-				// shared by every instance of this control on every page and request, and it
-				// expires as the cache decides.
-				if (this.Page.Cache["DataSource"] == null)
+				// The table is kept by this control instance for the current request, so it is
+				// not shared with other instances, pages or users.
+				if (this.dtDataSource == null)
 					return null;
 				
-				return (DataTable)(this.Page.Cache["DataSource"]);
+				return this.dtDataSource;
 			}
 			set
 			{
-				// Assigning null stores null under the shared key, which the getter then reports
+				// Assigning null stores null for this instance, which the getter then reports
 				// as no data, and Render writes no menu script.
-				this.Page.Cache["DataSource"] = value;
+				this.dtDataSource = value;
 			}
 		}
 
