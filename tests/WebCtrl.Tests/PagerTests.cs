@@ -27,6 +27,12 @@ namespace WebCtrl.Tests
 			Assert.Contains("2/3", html);
 			Assert.Contains("<td>11</td>", html);
 			Assert.Contains("<td>20</td>", html);
+
+			// Page 10 exists only at the new size of 2 a page.
+			html = Site.PostBack("PageBrowse.aspx", html, "pager", "9#2");
+			Assert.Contains("PageBrowseClick: PageIndex 9, PageSize 2", html);
+			Assert.Contains("10/12", html);
+			Assert.Contains("<td>19</td>", html);
 		}
 
 		[Fact]

@@ -426,24 +426,24 @@ namespace WebCtrl.UI.Pager
 			this.vChangeControlStatus();
 
 			//将客户端的限制传递到文本框的的客户端属性中
-			txtGoToPageIndex.Attributes.Add("onkeyup", "fRemoveNoDigital(" + txtGoToPageIndex.ID + ")");
+			txtGoToPageIndex.Attributes.Add("onkeyup", "fRemoveNoDigital(" + txtGoToPageIndex.ClientID + ")");
 			// Client script strips non-digits from both boxes as the user types.
-			txtPageSize.Attributes.Add("onkeyup", "fRemoveNoDigital(" + txtPageSize.ID + ")");
+			txtPageSize.Attributes.Add("onkeyup", "fRemoveNoDigital(" + txtPageSize.ClientID + ")");
 			//给页码按钮添加"OnClick"事件
 
 			string strCheckIndex;
 			//转到指定页码
-			strCheckIndex = "if(bCheckGotoIndex(" + TotalRecordNum + "," + txtGoToPageIndex.ID + "," + txtPageSize.ID + "," + CurrentPageIndex + "," + PageSize + ") != true ) return false;";
+			strCheckIndex = "if(bCheckGotoIndex(" + TotalRecordNum + "," + txtGoToPageIndex.ClientID + "," + txtPageSize.ClientID + "," + CurrentPageIndex + "," + PageSize + ") != true ) return false;";
 			string goToPageIndex;
-			// This control's ID goes into the client call, which is expected to post back with an
+			// This control's unique ID goes into the client call, which is expected to post back with an
 			// "index#size" argument.
-			goToPageIndex = "fPageGotoIndex('" + this.ID +"'," +txtGoToPageIndex.ID + "," + txtPageSize.ID + ")";
+			goToPageIndex = "fPageGotoIndex('" + this.UniqueID +"'," +txtGoToPageIndex.ClientID + "," + txtPageSize.ClientID + ")";
 			imgPageBrowse.Attributes.Add("onclick",  strCheckIndex + goToPageIndex);
 			
 			//添加转到页码文本框Enter事件句柄
-			txtGoToPageIndex.Attributes.Add("onkeypress","if( event.keyCode == 13 ){" + imgPageBrowse.ID + ".onclick()}");
+			txtGoToPageIndex.Attributes.Add("onkeypress","if( event.keyCode == 13 ){" + imgPageBrowse.ClientID + ".onclick()}");
 			// Enter in either box triggers the same check and jump as clicking the image.
-			txtPageSize.Attributes.Add("onkeypress","if( event.keyCode == 13 ){" + imgPageBrowse.ID + ".onclick()}");
+			txtPageSize.Attributes.Add("onkeypress","if( event.keyCode == 13 ){" + imgPageBrowse.ClientID + ".onclick()}");
 			
 			// Resets the size box to the stored value, discarding unsubmitted edits.
 			txtPageSize.Value = this.PageSize.ToString();
@@ -604,13 +604,13 @@ namespace WebCtrl.UI.Pager
 			}
 
 			//先改变页码状态
-			this.CurrentPageIndex = nCurrentPageIndex;
 			this.PageSize = nPageSize;
+			this.CurrentPageIndex = nCurrentPageIndex;
 			
 			//再引发服务器端事件
 			//创建PageBorwseButtonClickEventArgs对象
 			PageBorwseButtonClickEventArgs pageBorwseButtonClickEventArgs
-				= new PageBorwseButtonClickEventArgs(nCurrentPageIndex,nPageSize);
+				= new PageBorwseButtonClickEventArgs(this.CurrentPageIndex,this.PageSize);
 			//引发OnPageBrowseClick事件
 			this.OnPageBrowseClick(pageBorwseButtonClickEventArgs);
 		}//RaisePostBackEvent
