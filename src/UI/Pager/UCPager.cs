@@ -216,7 +216,6 @@ namespace WebCtrl.UI.Pager
 							// 0-based index used by CurrentPageIndex.
 							int newPageIndex = Convert.ToInt32( activeElement )-1;
 							//0：表示第一页!
-							this.CurrentPageIndex = newPageIndex;
 							if(newPageIndex < 0)
 								break;
 
@@ -234,9 +233,9 @@ namespace WebCtrl.UI.Pager
 									break;
 								}
 							}
-							// The index is written again when no handler marked the click as
+							// The index is written when no handler marked the click as
 							// handled.
-							if(PageIndexButtonClickArgs != null && !PageIndexButtonClickArgs.Handled)
+							if(PageIndexButtonClickArgs == null || !PageIndexButtonClickArgs.Handled)
 								this.CurrentPageIndex = newPageIndex;
 						}
 						break;
