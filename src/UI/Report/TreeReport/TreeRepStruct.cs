@@ -12,7 +12,7 @@ namespace WebCtrl.UI.Report.TreeReport
 	/// <summary>
 	/// 列属性定义。
 	/// </summary>
-	public class TreeRepColAtt
+	public class TreeRepColAtt : IStateManager
 	{
 		private bool bIsShowTree = false;	//是否树形列
 		private bool bFixed = false;		// 是否固定列
@@ -160,6 +160,39 @@ namespace WebCtrl.UI.Report.TreeReport
 		{
 			get {return sTitleData;}
 			set {sTitleData  = value;}
+		}
+
+		private bool bTracking = false;
+
+		bool IStateManager.IsTrackingViewState
+		{
+			get { return bTracking; }
+		}
+
+		void IStateManager.TrackViewState()
+		{
+			bTracking = true;
+		}
+
+		object IStateManager.SaveViewState()
+		{
+			return new object[] { bIsShowTree, bFixed, bIsDivideOfShousand, sForeColorField, sTitleName,
+				unitColumnWidth, colorTitleBgColor, sTextField, enuColumnAlign, sTitleData };
+		}
+
+		void IStateManager.LoadViewState(object savedState)
+		{
+			object[] s = (object[]) savedState;
+			bIsShowTree = (bool) s[0];
+			bFixed = (bool) s[1];
+			bIsDivideOfShousand = (bool) s[2];
+			sForeColorField = (string) s[3];
+			sTitleName = (string) s[4];
+			unitColumnWidth = (Unit) s[5];
+			colorTitleBgColor = (Color) s[6];
+			sTextField = (string) s[7];
+			enuColumnAlign = (enuAlignType) s[8];
+			sTitleData = (string[]) s[9];
 		}
 	}
 
