@@ -38,20 +38,19 @@ namespace WebCtrl.UI.Report.TreeReport
 		{
 			get
 			{
-				// Stored in Page.Cache under a fixed key rather than in ViewState. Every instance
-				// of this control across the application reads and writes the same table.
-				if (this.Page.Cache["DataSource"] == null)
+				// Stored in the user's session under a key for this control rather than in ViewState.
+				if (this.Page.Session["DataSource_" + this.UniqueID] == null)
 				{
 					return null;
 				}
 				else
 				{
-					return (DataTable) this.Page.Cache["DataSource"];
+					return (DataTable) this.Page.Session["DataSource_" + this.UniqueID];
 				}
 			}
 			set
 			{
-				this.Page.Cache["DataSource"] = value;
+				this.Page.Session["DataSource_" + this.UniqueID] = value;
 			}
 		}
 
@@ -687,7 +686,7 @@ namespace WebCtrl.UI.Report.TreeReport
 
 			if (IsShowTitleFormat == true)
 			{
-				sHTML += (this.Page.Cache["TitleFormatString"] != null ? (string) this.Page.Cache["TitleFormatString"] : "");
+				sHTML += (this.Page.Cache["TitleFormatString" + TitleFormatFilePath] != null ? (string) this.Page.Cache["TitleFormatString" + TitleFormatFilePath] : "");
 			}
 
 			if (IsShowTitleData == true)
@@ -1314,17 +1313,17 @@ namespace WebCtrl.UI.Report.TreeReport
 		/// <param name="e"></param>
 		protected override void OnPreRender(EventArgs e)
 		{
-			// Runs the format title read only once per ViewState lifetime. After the first render
-			// IsLoad is false, and later postbacks reuse the HTML held in Page.Cache.
-			if (IsLoad == true)
+			// Runs the format title read once per ViewState lifetime, or again if the cached entry
+			// is gone. After the first render IsLoad is false, and later postbacks reuse the HTML held in Page.Cache.
+			if (IsLoad == true || this.Page.Cache["TitleFormatString" + TitleFormatFilePath] == null)
 			{
 				string sTitleFormat = sGetTitleFormat();
 
 				if (sTitleFormat != "")
 				{
-					// Page.Cache is shared across the whole application, not per user. The last
-					// control to store a format here sets what every page instance shows.
-					this.Page.Cache["TitleFormatString"] = sTitleFormat;
+					// Page.Cache is shared across the whole application, so the entry is keyed by
+					// the format file path.
+					this.Page.Cache["TitleFormatString" + TitleFormatFilePath] = sTitleFormat;
 				}
 
 				//已经重新加载过
