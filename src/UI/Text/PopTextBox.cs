@@ -209,12 +209,15 @@ namespace WebCtrl.UI.Text
             get
             {
                 EnsureChildControls();
-                return ((TextBox)this.txtText).ReadOnly;
+                return this.txtText.Attributes["readonly"] != null;
             }
             set
             {
                 EnsureChildControls();
-                ((TextBox)this.txtText).ReadOnly = value;
+                if (value)
+                    this.txtText.Attributes["readonly"] = "readonly";
+                else
+                    this.txtText.Attributes.Remove("readonly");
             }
         }
 
@@ -349,7 +352,7 @@ namespace WebCtrl.UI.Text
         {
             txtText = new TextBox();
             txtText.Width = new Unit("100%");
-            ((TextBox)txtText).ReadOnly = true;
+            txtText.Attributes["readonly"] = "readonly";
 
             this.txtValue = new TextBox();
             // The value box is hidden with display:none but still posts back with the form.
@@ -396,15 +399,15 @@ namespace WebCtrl.UI.Text
             if (this.btnPopSelect.Enabled)
             {
                 // PopWidth and PopHeight are written without quotes, so they must be script
-                // numbers. If they are empty, the call has empty arguments and the script will not
-                // parse. The other values are placed inside single quotes, so a quote in them ends
+                // numbers. If they are empty, undefined is passed in their place.
+                // The other values are placed inside single quotes, so a quote in them ends
                 // the string early.
                 this.vAddAttributeValue(
                     writer,
                     btnPopSelect,
                     "onclick",
                      "PopSelect('" + this.Url + "','" + this.txtText.ClientID
-                    + "','" + this.txtValue.ClientID + "',this.PopPara," + this.PopWidth + "," + this.PopHeight + ",'" + this.onPopClose + "');return false;");
+                    + "','" + this.txtValue.ClientID + "',this.PopPara," + (this.PopWidth == "" ? "undefined" : this.PopWidth) + "," + (this.PopHeight == "" ? "undefined" : this.PopHeight) + ",'" + this.onPopClose + "');return false;");
             }
             else
             {
