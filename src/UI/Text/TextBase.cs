@@ -124,7 +124,7 @@ namespace WebCtrl.UI.Text
             set
             {
                 // For example "1,234.5.6" is stored as "1234.56", and "12-3" as "123".
-                base.Text = sGetNoDividOfThousand(value);
+                base.Text = value == null ? null : sGetNoDividOfThousand(value);
             }
         }
 
@@ -247,8 +247,8 @@ namespace WebCtrl.UI.Text
         }
 
         /// <summary>
-        /// The posted value is stripped of separators before it is stored. Returning false means
-        /// RaisePostDataChangedEvent is never requested, so TextChanged is not raised from here.
+        /// The posted value is stripped of separators before it is stored. Returns true when the
+        /// stored value changed, so RaisePostDataChangedEvent raises TextChanged.
         /// </summary>
         public virtual bool LoadPostData(string postDataKey,
                       NameValueCollection postCollection)
@@ -257,7 +257,9 @@ namespace WebCtrl.UI.Text
             if (value != null)
             {
                 // The Text setter strips the value a second time, which leaves it unchanged.
+                string sOld = this.Text;
                 this.Text = sGetNoDividOfThousand(value);
+                return !String.Equals(sOld, this.Text);
             }
             return false;
         }
