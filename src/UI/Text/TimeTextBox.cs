@@ -93,12 +93,13 @@ namespace WebCtrl.UI.Text
 		{
 			get
 			{
-                return true;
+                return base.Enabled;
 			}
 			set
 			{
                 // Turning the button off also makes the text box read-only, so the date can then
                 // be changed neither by the calendar nor by typing.
+                base.Enabled = value;
                 this.btnSelectDate.Enabled = value;
                 if (!this.btnSelectDate.Enabled)
                 {
@@ -418,7 +419,7 @@ namespace WebCtrl.UI.Text
 			
 			bool bTemp=false;
 			//日期正则表达式
-			string sIsDate = @"((([1][9])|([2-9][0-9]))(\d{2})-(([1-9])|([1][0-2])|([0][1-9]))-(([1-9])|([1-9][0-9])|([0][1-9])))";
+			string sIsDate = @"^((([1][9])|([2-9][0-9]))(\d{2})-(([1-9])|([1][0-2])|([0][1-9]))-(([1-9])|([1-9][0-9])|([0][1-9])))$";
 			Regex vIsDate=new Regex(sIsDate);
 			//用正则表达式检查是否合规
 			string[] TmpRq=sDate.Split('-');
