@@ -163,9 +163,9 @@ namespace WebCtrl.UI.Validator
 			for (int i = 0; i < ValidatorEntitys.Count; i++)
 			{
 				ValidatorEntity valTemp=ValidatorEntitys[i];
-				// The format is "[[id;label;expr;enum]|[...]]", the same one SetValidatorEntity
+				// The format is "[[id;label;expr;enum;msg]|[...]]", the same one SetValidatorEntity
 				// reads. An empty list gives "[]".
-				sLegalString=sLegalString+"|["+valTemp.ControlID+";"+valTemp.LabelName+";"+valTemp.ValidationExpression+";"+((int)valTemp.ValidatorEnum).ToString()+"]";
+				sLegalString=sLegalString+"|["+valTemp.ControlID+";"+valTemp.LabelName+";"+valTemp.ValidationExpression+";"+((int)valTemp.ValidatorEnum).ToString()+";"+valTemp.ErrorMessage+"]";
 			} 
 			if(sLegalString.StartsWith("|"))
 			{
@@ -196,7 +196,7 @@ namespace WebCtrl.UI.Validator
 				ValidatorEntity valTemp=ValidatorEntitys[i];
 				// Backslashes are doubled so the expression survives as a JavaScript string
 				// literal.
-				sLegalString=sLegalString+",['"+valTemp.ControlID+"','"+valTemp.LabelName+"','"+valTemp.ValidationExpression.Replace("\\","\\\\")+"',"+((int)valTemp.ValidatorEnum).ToString()+",'"+valTemp.ErrorMessage+"']";
+				sLegalString=sLegalString+",['"+valTemp.ControlID+"','"+sEscapeScript(valTemp.LabelName)+"','"+sEscapeScript(valTemp.ValidationExpression)+"',"+((int)valTemp.ValidatorEnum).ToString()+",'"+sEscapeScript(valTemp.ErrorMessage)+"']";
 			} 
 			if(sLegalString.StartsWith(","))
 			{
@@ -273,8 +273,8 @@ namespace WebCtrl.UI.Validator
 			{
 				throw new HttpException(string.Format("验证的字符串{0}结束位置不是']'。",sLegal));
 			}
-			// "[]" has no inner part and is returned unchanged.
-			if(sLegal.Length>2)
+			// "[]" has no inner part and gives an empty string.
+			if(sLegal.Length>=2)
 			{			
 				sLegal=sLegal.Substring(1,sLegal.Length-2);								
 			}
@@ -294,6 +294,11 @@ namespace WebCtrl.UI.Validator
 			sWakenValidationString="'"+sWakenValidationString+"'";
 			sWakenValidationString="["+sWakenValidationString+"]";
 			return sWakenValidationString;
+		}
+
+		private static string sEscapeScript(string s)
+		{
+			return s==null?"":s.Replace("\\","\\\\").Replace("'","\\'");
 		}
 
 		internal string[] sGetWakenValidation()
@@ -398,9 +403,10 @@ namespace WebCtrl.UI.Validator
 				Control conTemp=this.Page.FindControl(sWakenValidations[i]);
 				if(conTemp!=null)
 				{
-					WebControl webConTemp=(WebControl)conTemp;
+					IAttributeAccessor webConTemp=conTemp as IAttributeAccessor;
 					// Any existing onclick on the trigger control is replaced.
-					webConTemp.Attributes["onclick"]="ValidatorCheckSubmit('"+UseValidationFunction+"');";
+					if(webConTemp!=null)
+						webConTemp.SetAttribute("onclick","ValidatorCheckSubmit('"+UseValidationFunction+"');");
 				}
 			}
 			// FindControl searches only within one naming container, so each subtree is searched
@@ -422,8 +428,9 @@ namespace WebCtrl.UI.Validator
 				Control conTemp1=conTemp.FindControl(sWakenValidations[i]);
 				if(conTemp1!=null)
 				{
-					WebControl webConTemp=(WebControl)conTemp1;
-					webConTemp.Attributes["onclick"]="ValidatorCheckSubmit('"+UseValidationFunction+"');";
+					IAttributeAccessor webConTemp=conTemp1 as IAttributeAccessor;
+					if(webConTemp!=null)
+						webConTemp.SetAttribute("onclick","ValidatorCheckSubmit('"+UseValidationFunction+"');");
 				}
 			}
 			
