@@ -330,7 +330,7 @@ namespace Zalronix.WEB
             {
                 try
                 {
-                    reret = ReadFile(slotSafeHand, recData, 512, out i, IntPtr.Zero);
+                    reret = ReadFile(slotSafeHand, recData, (uint)recData.Length, out i, IntPtr.Zero);
 
                     if (reret > 0)
                     {
