@@ -413,10 +413,10 @@ namespace webCtrl
 
         public void SetListData(DataView dataView)
         {
-            // A null or empty view leaves the previously assigned table in place instead of
+            // A null view leaves the previously assigned table in place instead of
             // clearing it.
-            if (dataView != null && dataView.Count > 0)
-                _dataTable = dataView.Table;
+            if (dataView != null)
+                _dataTable = dataView.ToTable();
         }
 
         // 重构对象
@@ -583,9 +583,9 @@ namespace webCtrl
                     break;
                 // 如果为日期型
                 case eInputDataType.Date:
-                    // Date fields are always disabled, whatever Editable is, so the value can only
+                    // Date fields are always read-only, whatever Editable is, so the value can only
                     // be picked through the calendar popup.
-                    _strInputInfo = _strInputInfo + " disabled";
+                    _strInputInfo = _strInputInfo + " readonly";
                     _strInputInfo = _strInputInfo + " onclick=showCalendar(this,this,'yyyymmdd','cn',0,1)";
                     if (_Text != "")
                     {

@@ -38,6 +38,13 @@ namespace WebCtrl.Tests
 			edit.Text = "a \"b\"";
 			Assert.Equal("<textarea id=note name=note DataType=0 size=50 style='height:25px; width:80px;' onkeydown='keyDownMe(this)' onkeypress='keyPressMe(this)' onfocus='focusMe(this)' onblur='blurMe(this)' >a &quot;b&quot;</textarea>\n", edit.GenOutput());
 
+			// A date box takes no typing, but a click still opens the calendar.
+			edit.Reset();
+			edit.InputId = "day";
+			edit.InputDataType = eInputDataType.Date;
+			edit.Text = "2024-05-17";
+			Assert.Contains(" readonly onclick=showCalendar(this,this,'yyyymmdd','cn',0,1) value=\"2024-05-17\"", edit.GenOutput());
+
 			edit.InputUiType = eInputUiType.Button;
 			Assert.Equal("", edit.GenOutput());
 		}
