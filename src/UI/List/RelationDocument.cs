@@ -592,7 +592,7 @@ namespace WebCtrl.UI.List
 
 		protected override void Render(HtmlTextWriter writer)
 		{
-			lblOsName.Text = "<script language='javascript'>fSetckbHand('" + ckbHand.ID + "','" + lblHand.ID + "')</script>";
+			lblOsName.Text = "<script language='javascript'>fSetckbHand('" + ckbHand.ClientID + "','" + lblHand.ClientID + "')</script>";
 			//是否自定义了列表样式
 			if(ListSelectedItemStyleCssClass.Trim() == "")
 			{
@@ -659,12 +659,12 @@ namespace WebCtrl.UI.List
 				trControl.Visible = true;
 			}
 			//关联复选框的脚本
-			ckbHand.Attributes.Add("onclick","fChangeEnterModel(" + ckbHand.ID + "," + fileFilePost.ID + "," + txtHand.ID + ")");
+			ckbHand.Attributes.Add("onclick","fChangeEnterModel(" + ckbHand.ClientID + "," + fileFilePost.ClientID + "," + txtHand.ClientID + ")");
 			string strCheckboxID = this.ID + "_ckbItem";
 			//为删除按钮关联事件
 			ibtDelete.Attributes.Add("onclick","return bCheckIsSelect('" + strCheckboxID + "');");
 			//为上传按钮添加事件
-			ibtFilePost.Attributes.Add("onclick","return bCheckSubmitString(" + ckbHand.ID + "," + fileFilePost.ID + "," + txtHand.ID + ")");
+			ibtFilePost.Attributes.Add("onclick","return bCheckSubmitString(" + ckbHand.ClientID + "," + fileFilePost.ClientID + "," + txtHand.ClientID + ")");
 
 			base.Render(writer);
 		}
@@ -1149,7 +1149,7 @@ namespace WebCtrl.UI.List
 			if(e.Item.ItemIndex == -1)
 			{
 				string strCkbSelectAllID = this.ID + "_ckbSelectAll";
-				e.Item.Cells[0].Text = "<input type = 'checkbox' id = '" + strCkbSelectAllID + "' onclick = 'fRegisterSelectAll(" + strCkbSelectAllID + ",\"" + this.ID + "_ckbItem\",\"" + txtSelectIDs.ID + "\")' \\>全选";
+				e.Item.Cells[0].Text = "<input type = 'checkbox' id = '" + strCkbSelectAllID + "' onclick = 'fRegisterSelectAll(" + strCkbSelectAllID + ",\"" + this.ID + "_ckbItem\",\"" + txtSelectIDs.ClientID + "\")' \\>全选";
 			}
 			else
 			{
@@ -1167,7 +1167,7 @@ namespace WebCtrl.UI.List
 				}
 				string strName = this.ID + "_ckbItem";
 				string strID = strName + e.Item.ItemIndex.ToString();
-				e.Item.Cells[0].Text = "<input type = 'checkbox' id = '" + strID + "' name = '" + strName + "' onclick = 'fSelectItem(\"" + strID + "\",\"" + txtSelectIDs.ID + "\")' value = '" + e.Item.Cells[4].Text + "'>";
+				e.Item.Cells[0].Text = "<input type = 'checkbox' id = '" + strID + "' name = '" + strName + "' onclick = 'fSelectItem(\"" + strID + "\",\"" + txtSelectIDs.ClientID + "\")' value = '" + e.Item.Cells[4].Text + "'>";
 				//把链接里的文件名加上链接，格式化时间
 				e.Item.Cells[1].Text = "<a href = '" + sVisualFilePath + "' target='_blank'>" + this.Page.Server.HtmlEncode(e.Item.Cells[1].Text) + "</a>";
 				e.Item.Cells[3].Text = System.Convert.ToDateTime(e.Item.Cells[3].Text).ToString("yyyy年MM月dd日");
