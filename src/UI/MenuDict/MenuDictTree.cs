@@ -37,9 +37,6 @@ namespace WebCtrl.UI.MenuDict
 			{
 				// The table is kept by this control instance for the current request, so it is
 				// not shared with other instances, pages or users.
-				if (this.dtDataSource == null)
-					return null;
-				
 				return this.dtDataSource;
 			}
 			set
