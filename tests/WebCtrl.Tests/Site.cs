@@ -116,7 +116,7 @@ namespace WebCtrl.Tests
 			if (body == null) cookie = null;
 			Request request = new Request(page, query, body, contentType ?? "application/x-www-form-urlencoded", output, cookie);
 			HttpRuntime.ProcessRequest(request);
-			cookie = request.Cookie ?? cookie;
+			cookie = request.Cookie;
 			return output.ToString();
 		}
 
@@ -157,12 +157,6 @@ namespace WebCtrl.Tests
 		{
 			if (index == HeaderSetCookie) Cookie = value.Split(';')[0];
 			base.SendKnownResponseHeader(index, value);
-		}
-
-		public override void SendUnknownResponseHeader(string name, string value)
-		{
-			if (name == "Set-Cookie") Cookie = value.Split(';')[0];
-			base.SendUnknownResponseHeader(name, value);
 		}
 
 		public override byte[] GetPreloadedEntityBody()
