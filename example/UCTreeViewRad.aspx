@@ -2,8 +2,6 @@
 <%@ Register TagPrefix="wc" Namespace="WebCtrl" Assembly="WebCtrl" %>
 <%@ Import Namespace="System.Data" %>
 <script runat="server">
-	// Every UCTreeViewRad keeps its table under one cache key, so each tree's table is handed
-	// over just before that tree's own PreRender, by the PlaceHolder around it.
 	static DataTable Places()
 	{
 		DataTable table = new DataTable();
@@ -28,14 +26,12 @@
 	{
 		treeNavigate.NavigateParam = new string[] { "Name" };
 		treeCommand.ExpandParentValues = new string[] { "2" };
-	}
-
-	void Bind(object sender, EventArgs e)
-	{
 		if (!IsPostBack)
-			foreach (Control control in ((Control)sender).Controls)
-				if (control is UCTreeViewRad)
-					((UCTreeViewRad)control).DataSource = Places();
+		{
+			treeNavigate.DataSource = Places();
+			treeCommand.DataSource = Places();
+			treeNone.DataSource = Places();
+		}
 	}
 
 	void ShowSelected(object sender, EventArgs e)
@@ -57,25 +53,19 @@ function ShowCommand(value)
 <table cellpadding="8"><tr valign="top">
 <td>
 <h3>Navigate into the frame, default 5</h3>
-<asp:PlaceHolder runat="server" OnPreRender="Bind">
 <wc:UCTreeViewRad id="treeNavigate" runat="server" DataValueField="ID" DataTextField="Name" DataParentValueField="ParentID"
 	NavigateUrl="UCTreeViewRadNode.htm" Target="view" SelectItemValue="5" />
-</asp:PlaceHolder>
 </td>
 <td>
 <h3>ClickCommand, parents only open, Europe opened</h3>
-<asp:PlaceHolder runat="server" OnPreRender="Bind">
 <wc:UCTreeViewRad id="treeCommand" runat="server" DataValueField="ID" DataTextField="Name" DataParentValueField="ParentID"
 	NodeOperation="ClickCommand" CommandName="ShowCommand" IsNavigateParent="false" SelectItemValue="7" SelectValueFlag="false" />
-</asp:PlaceHolder>
 <p id="command"></p>
 </td>
 <td>
 <h3>None, open to level 3</h3>
-<asp:PlaceHolder runat="server" OnPreRender="Bind">
 <wc:UCTreeViewRad id="treeNone" runat="server" DataValueField="ID" DataTextField="Name" DataParentValueField="ParentID"
 	NodeOperation="None" ExpandLevel="3" />
-</asp:PlaceHolder>
 </td>
 <td><iframe name="view" width="300" height="120"></iframe></td>
 </tr></table>

@@ -1,4 +1,4 @@
-/* The client object of an ASPxGrid: the startup script of ASPxGrid.10.cs (CreateStartupScript)
+/* The client object of an ASPxGrid: the startup script of ASPxGrid.Scripts.cs (CreateStartupScript)
 creates one per grid, sets its fields and adds it to __ASPxGridCollection. */
 var __ASPxGridCollection = new Object();
 __ASPxGridCollection.grids = new Object();
@@ -52,7 +52,7 @@ ASPxGridObject.prototype.GetColumnInfo = function(index) {
 	return null;
 };
 
-/* Posts back to the grid as ParseEventArgument (ASPxGrid.14.cs) reads it. */
+/* Posts back to the grid as ParseEventArgument (ASPxGrid.PostBack.cs) reads it. */
 ASPxGridObject.prototype.PostBack = function(action, source, active, assist, e) {
 	var shift = this.GetInput("ShiftPressed");
 	var ctrl = this.GetInput("CtrlPressed");

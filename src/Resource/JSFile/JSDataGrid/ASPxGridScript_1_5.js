@@ -1,4 +1,4 @@
-/* The handlers that the HTML of an ASPxGrid calls (ASPxGrid.15.cs ProcName*, BarButton.cs, the
+/* The handlers that the HTML of an ASPxGrid calls (ASPxGrid.ColumnsAndRows.cs ProcName*, BarButton.cs, the
 headers, rows, expand and search buttons). Most are called with no arguments and read the
 current event, as the C# writes them. */
 function aspxGridEvent(e) {
