@@ -80,11 +80,7 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
                     this.ViewState["DisplayFormat"] = ((value != "") ? value : null);
                     if (value != null)
                     {
-                        // For example, "合计{0}" gives the beginning "合计". Any '0' in the literal
-                        // text is also treated as a separator.
-                        string[] strParts = value.Split('{', '0', '}');
-                        this.displayFormatBeginning = ((strParts.Length > 0) ? strParts[0] : "");
-                        this.displayFormatEnd = ((strParts.Length > 1) ? strParts[strParts.Length - 1] : "");
+                        this.SplitDisplayFormat(value);
                     }
                     else
                     {
@@ -94,6 +90,15 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
                     this.Changed();
                 }
             }
+        }
+
+        private void SplitDisplayFormat(string format)
+        {
+            // For example, "合计{0}" gives the beginning "合计". Any '0' in the literal
+            // text is also treated as a separator.
+            string[] strParts = format.Split('{', '0', '}');
+            this.displayFormatBeginning = ((strParts.Length > 0) ? strParts[0] : "");
+            this.displayFormatEnd = ((strParts.Length > 1) ? strParts[strParts.Length - 1] : "");
         }
 
         [Description("摘要类型"), DefaultValue(SummaryItemType.None)]
@@ -524,9 +529,7 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
             if (savedState != null)
             {
                 ((IStateManager)ViewState).LoadViewState(savedState);
-                string[] strParts = DisplayFormat.Split('{', '0', '}');
-                this.displayFormatBeginning = strParts[0];
-                this.displayFormatEnd = ((strParts.Length > 1) ? strParts[strParts.Length - 1] : "");
+                this.SplitDisplayFormat(DisplayFormat);
                 // Loading state counts as a change, so the owning collection recomputes and
                 // notifies the grid.
                 Changed();
