@@ -28,10 +28,14 @@
 		grid.DataBind();
 		// The second grid shows AutoGenerateColumns over each kind of data source.
 		string source = Request.QueryString["source"];
-		DataSet set = new DataSet();
-		set.Tables.Add(Table().Copy());
 		if (source == "table") auto.DataSource = Table();
-		else if (source == "set") { auto.DataSource = set; auto.DataMember = "Staff"; }
+		else if (source == "set")
+		{
+			DataSet set = new DataSet();
+			set.Tables.Add(Table().Copy());
+			auto.DataSource = set;
+			auto.DataMember = "Staff";
+		}
 		else if (source == "list") auto.DataSource = new System.Collections.ArrayList(new object[] { new Item(7, "Mia"), new Item(8, "Ned") });
 		else auto.DataSource = Table().DefaultView;
 		auto.DataKeyField = "ID";
