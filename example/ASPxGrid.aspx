@@ -37,11 +37,23 @@
 			auto.DataMember = "Staff";
 		}
 		else if (source == "list") auto.DataSource = new System.Collections.ArrayList(new object[] { new Item(7, "Mia"), new Item(8, "Ned") });
+		else if (source == "iterator") auto.DataSource = Items();
 		else auto.DataSource = Table().DefaultView;
 		auto.DataKeyField = "ID";
 		auto.DataBind();
 		groups.DataSource = Table().DefaultView;
 		groups.DataBind();
+		names.DataSource = Names();
+		names.DataBind();
+	}
+
+	System.Collections.Generic.IEnumerable<Item> Items() { yield return new Item(7, "Mia"); yield return new Item(8, "Ned"); }
+
+	// A list of plain values shows in its one column, "!"; the grid writes its edits back into the list.
+	System.Collections.Generic.List<string> Names()
+	{
+		if (Session["ASPxGridNames"] == null) Session["ASPxGridNames"] = new System.Collections.Generic.List<string> { "Mia", "Ned" };
+		return (System.Collections.Generic.List<string>)Session["ASPxGridNames"];
 	}
 
 	public class Item
@@ -150,10 +162,14 @@
 		</wc:StatusBar>
 	</StatusBars>
 </wc:ASPxGrid>
-<h3>AutoGenerateColumns (?source=table, view, set or list), preview rows</h3>
+<h3>AutoGenerateColumns (?source=table, view, set, list or iterator), preview rows</h3>
 <wc:ASPxGrid id="auto" runat="server" AutoGenerateColumns="true" PageSize="3" AppearanceOptions-ShowNavigator="false"
 	AppearanceOptions-ShowPreview="true" PreviewField="Name"
 	BehaviorOptions-PostBackOnFocusedChanged="true" OnRowClick="OnRowClick" OnRowButtonClick="OnRowButtonClick" />
+<h3>A list of plain values</h3>
+<wc:ASPxGrid id="names" runat="server" AutoGenerateColumns="false">
+	<Columns><wc:BoundColumn VisibleIndex="0" DataField="!" HeaderText="Name" /></Columns>
+</wc:ASPxGrid>
 <h3>PagerMode Custom</h3>
 <wc:ASPxGrid id="paged" runat="server" AutoGenerateColumns="true" DataKeyField="ID" PageSize="4" PagerMode="Custom"
 	AppearanceOptions-ShowPager="true" AppearanceOptions-ShowNavigator="false" OnBarButtonClick="OnPagedBarButtonClick" />

@@ -39,9 +39,12 @@ namespace WebCtrl.Tests
 			Assert.Matches("<input[^>]*value=\"Pick\"", html);
 			foreach (string source in new[] { "table", "view", "set" })
 				Assert.Equal(new[] { "auto~TR~0~1", "auto~TR~0~2", "auto~TR~0~3" }, Rows(Site.Get(Page, "source=" + source), "auto"));
-			string list = Site.Get(Page, "source=list");
-			Assert.Equal(new[] { "auto~TR~0~7", "auto~TR~0~8" }, Rows(list, "auto"));
-			Assert.Contains("Ned", list);
+			foreach (string source in new[] { "list", "iterator" })
+			{
+				string list = Site.Get(Page, "source=" + source);
+				Assert.Equal(new[] { "auto~TR~0~7", "auto~TR~0~8" }, Rows(list, "auto"));
+				Assert.Contains("Ned", list);
+			}
 		}
 
 		[Fact]
@@ -122,6 +125,12 @@ namespace WebCtrl.Tests
 			Assert.DoesNotContain("grid~TR~0~12", Rows(html));
 			html = Post(Post(html, "APPEND:RB:-1:"), "CANCELEDIT:RB:-1:");
 			Assert.Contains("CancelCommand", Log(html));
+			// A list of plain values: the edit goes into the list, and the row shows it.
+			Dictionary<string, string> ned = new Dictionary<string, string> { { "namesFocusedRow", "names~TR~0~Ned" }, { "namesShiftPressed", "false" }, { "namesCtrlPressed", "false" } };
+			html = Site.PostBack(Page, Site.Get(Page), "names", "STARTEDIT:BB:-1:0~8", ned);
+			ned["names~E1"] = "Nia";
+			html = Site.PostBack(Page, html, "names", "POSTEDIT:BB:-1:0~11", ned);
+			Assert.Equal(new[] { "names~TR~0~Mia", "names~TR~0~Nia" }, Rows(html, "names"));
 		}
 	
 

@@ -549,9 +549,17 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
 			{
 				if (column.Name == DataControllerColumn.thisExpr) 
 				{
-					// This assignment only changes the local parameter, so the data source item is
-					// not replaced.
-					enumeratorItem = value;
+					// A plain value cannot change in place, so it is replaced, converted to the
+					// item's type, in the list and in the row that holds it.
+					for (int i = 0; dataSource is IList && i < rows.Count; i++) 
+					{
+						if (((DataControllerRow)rows[i]).DataSourceItem != enumeratorItem) continue;
+						if (value != null && value.GetType() != enumeratorItem.GetType())
+							value = TypeDescriptor.GetConverter(enumeratorItem).ConvertFrom(value);
+						((IList)dataSource)[i] = value;
+						((DataControllerRow)rows[i]).SetDataSourceItem(value);
+						break;
+					}
 				}
 				else 
 				{
@@ -603,7 +611,7 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
 		{
 			if (column != null) 
 			{
-				if (value == null || value == System.DBNull.Value || value.GetType() == column.PropDesc.PropertyType) 
+				if (column.Name == DataControllerColumn.thisExpr || value == null || value == System.DBNull.Value || value.GetType() == column.PropDesc.PropertyType) 
 				{
 					row.SetValue(column.Index, value);
 				}
@@ -731,6 +739,7 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
 			sortedColumns.Clear();
 			rows.Clear();
 			sortedRows.Clear();
+			firstItem = null;
 			this.dataSource = dataSource;
 			if (dataSource != null) 
 			{
@@ -739,17 +748,13 @@ namespace WebCtrl.UI.DataGrid.CustomDataGrid
 					CreateColumns();
 				}
 				IEnumerator enumer = dataSource.GetEnumerator();
-				// A data reader cannot be reset. CreateColumns has already moved past its first
-				// record, so that record is added from firstItem before the loop goes on. Other
-				// sources are reset and read again from the start.
-				if (dataSource is IDataReader) 
+				// A data reader cannot be read again. When CreateColumns has moved past its first
+				// record, that record is added from firstItem before the loop goes on. Other
+				// sources are read from the start by the new enumerator.
+				if (dataSource is IDataReader && firstItem != null) 
 				{
 					rows.Add(new DataControllerRow(this, firstItem));
 				} 
-				else 
-				{
-					enumer.Reset();
-				}
 				while(enumer.MoveNext()) 
 				{
 					rows.Add(new DataControllerRow(this, enumer.Current));
