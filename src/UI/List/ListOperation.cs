@@ -331,7 +331,7 @@ namespace WebCtrl.UI.List
 		internal string FactXmlPath
 		{
 			get{
-				return DirXmlPath + @"/" + ClientID + "_ListOperation_" + UniqueName	+ ".xml";
+				return DirXmlPath + @"/" + ClientID + "_ListOperation_" + UniqueName + "_" + Page.Session.SessionID + ".xml";
 			}
 		}
 
@@ -346,7 +346,7 @@ namespace WebCtrl.UI.List
 		internal string FactXmlFactPath
 		{
 			get{
-				return DirXmlFactPath + @"\" + ClientID + "_ListOperation_" + UniqueName	+ ".xml";
+				return DirXmlFactPath + @"\" + ClientID + "_ListOperation_" + UniqueName + "_" + Page.Session.SessionID + ".xml";
 			}
 		}
 
