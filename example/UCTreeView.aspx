@@ -26,6 +26,9 @@
 				+ " | treeCmd checked: " + string.Join(",", treeCmd.CheckedValues ?? new string[0])
 				+ "; selected: " + treeCmd.SelectItemValue;
 	}
+
+	// Raised after Page_Load when a posted tick or selection differs from the one the page showed.
+	void Changed(object sender, EventArgs e) { result.Text += " (changed)"; }
 </script>
 <html>
 <head><title>UCTreeView</title></head>
@@ -34,7 +37,7 @@
 <h3>Navigate (to Default.aspx with Kind, in a new window), check boxes ticking parents and children, open to level 1</h3>
 <wc:UCTreeView id="treeNav" runat="server" Width="300" DataValueField="NodeID" DataParentValueField="ParentID"
 	DataTextField="Name" TopParentValue="0" ExpandLevel="1" IsShowCheckBox="true"
-	SelectCheckedBoxType="ParentAndChildren" NodeOperation="Navigate" NavigateUrl="Default.aspx" Target="_blank" />
+	SelectCheckedBoxType="ParentAndChildren" NodeOperation="Navigate" NavigateUrl="Default.aspx" Target="_blank" OnTextChanged="Changed" />
 <h3>Click command (posts back), parents only open and close, one branch open at a time, each box ticked by itself (not its parents or children)</h3>
 <wc:UCTreeView id="treeCmd" runat="server" Width="300" DataValueField="NodeID" DataParentValueField="ParentID"
 	DataTextField="Name" TopParentValue="0" IsShowCheckBox="true" SelectCheckedBoxType="One" ExpandType="OneItem"

@@ -48,6 +48,9 @@
 		if (IsPostBack)
 			result.Text = "checked: " + string.Join(",", tree.CheckedValues ?? new string[0]) + "; selected: " + tree.SelectItemValue + "; url: " + tree.SelectedNavigateUrl;
 	}
+
+	// Raised after Page_Load when a posted tick or selection differs from the one the page showed.
+	void Changed(object sender, EventArgs e) { result.Text += " (changed)"; }
 </script>
 <html>
 <head><title>UCTreeViewAdvanced</title></head>
@@ -56,7 +59,7 @@
 <h3>Two columns by level, titles (names, format file, data), check boxes with children, Store B locked; levels 2 and 3 navigate</h3>
 <wc:UCTreeViewAdvanced id="tree" runat="server" Width="400" DivWidth="420" DataValueField="NodeID" DataParentValueField="ParentID"
 	DataLevelValueField="Lvl" TopParentValue="0" ExpandLevel="1" IsShowCheckBox="true" SelectCheckedBoxType="OnlyChildren"
-	ControlCheckedBoxField="Fixed" NodeOperation="Navigate" ShowTitle="true" IsShowTitleData="true" IsShowTitleFormat="true" />
+	ControlCheckedBoxField="Fixed" NodeOperation="Navigate" ShowTitle="true" IsShowTitleData="true" IsShowTitleFormat="true" OnTextChanged="Changed" />
 <asp:Button id="post" runat="server" Text="Post" />
 <p><asp:Label id="result" runat="server" /></p>
 </form>

@@ -67,6 +67,9 @@
 			result.Text = "selected: " + tree.SelectItemValue + "; checked: " + string.Join(",", tree.CheckedValues ?? new string[0]);
 	}
 
+	// Raised after Page_Load when a posted tick or selection differs from the one the page showed.
+	void Changed(object sender, EventArgs e) { result.Text += " (changed)"; }
+
 	void Save(object sender, EventArgs e)
 	{
 		tree.nReceiveData();
@@ -81,7 +84,7 @@
 <form id="form1" runat="server">
 <h3>A column of each type; click 1, 2 or 3 in the Name title to open the tree to that level</h3>
 <wc:UCTreeViewControl id="tree" runat="server" Width="700" DataValueField="NodeID" DataParentValueField="ParentID"
-	DataLevelValueField="Lvl" TopParentValue="0" ExpandLevel="1" SelectCheckedBoxType="ParentAndChildren" ShowTitle="true" />
+	DataLevelValueField="Lvl" TopParentValue="0" ExpandLevel="1" SelectCheckedBoxType="ParentAndChildren" ShowTitle="true" OnTextChanged="Changed" />
 <asp:Button id="save" runat="server" Text="Save" OnClick="Save" />
 <p id="note"></p>
 <p><asp:Label id="result" runat="server" /></p>

@@ -589,10 +589,8 @@ namespace WebCtrl
         /// </summary>
         public virtual bool LoadPostData(string postDataKey,System.Collections.Specialized.NameValueCollection postCollection)
         {
-            // Returning false means RaisePostDataChangedEvent is never requested by this method,
-            // so TextChanged does not fire from the post-data path.
-            this.nReceiveCommonValue(postCollection);
-            return false;
+            // TextChanged fires when a posted tick or selection differs from the one shown.
+            return this.nReceiveCommonValue(postCollection) > 0;
         }
 
         //数据已发送

@@ -972,11 +972,10 @@ namespace WebCtrl
 		/// <summary>
 		/// 接收回发数据
 		/// </summary>
-		/// <returns>始终返回false</returns>
+		/// <returns>true when a posted tick or selection differs from the one shown</returns>
 		public virtual bool LoadPostData(string postDataKey, NameValueCollection postCollection)
 		{
-			this.nReceiveCommonValue(postCollection);
-			return false;
+			return this.nReceiveCommonValue(postCollection) > 0;
 		}
 		/// <summary>
 		/// 控件有变化的事件触发

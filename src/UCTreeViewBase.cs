@@ -321,8 +321,9 @@ namespace WebCtrl
         ]
         public string[] CheckedValues
         {
-            get { return sCheckedValues; }
-            set { sCheckedValues = value; }
+            // Kept in view state, so a postback can tell whether the ticks changed.
+            get { return (string[])ViewState["CheckedValues"]; }
+            set { ViewState["CheckedValues"] = value; }
         }
 
 		/// <summary>
@@ -476,8 +477,8 @@ namespace WebCtrl
 		]
 		public string SelectItemValue
 		{
-			get{return sSelectItemValue;}
-			set{sSelectItemValue = value;}
+			get{return ViewState["SelectItemValue"] == null ? "" : (string)ViewState["SelectItemValue"];}
+			set{ViewState["SelectItemValue"] = value;}
 		}
 
 		/// <summary>
@@ -932,11 +933,6 @@ namespace WebCtrl
 		private enuSelectCheckedBoxType enuSelChkType = enuSelectCheckedBoxType.ParentAndChildren;
 
 		/// <summary>
-		/// 选择的值。
-		/// </summary>
-		private string sSelectItemValue = "";
-
-		/// <summary>
 		/// 1级节点的ParentValue值。
 		/// </summary>
 		private string sTopParentValue = "0";
@@ -1051,11 +1047,6 @@ namespace WebCtrl
 		/// 区分不同用户的Xml文件。
 		/// </summary>
 		string sXmlDifferentUser = null;
-
-        /// <summary>
-        /// 被选择的节点(通过CheckBox选择的节点）
-        /// </summary>
-        private string[] sCheckedValues = null;
 
 		/// <summary>
 		/// 文件所在文件夹。
@@ -1577,14 +1568,15 @@ namespace WebCtrl
 		/// 返回接收所有控件都需要的信息。
 		/// </summary>
 		/// <param name="postCollection"></param>
-		/// <returns></returns>
+		/// <returns>The number of posted values (ticks, selection) that differ from those shown.</returns>
 		protected int nReceiveCommonValue(NameValueCollection postCollection)
 		{
-			
+			int nChanged = 0;
 			// 读取复选框的值
 			string sChecked = postCollection[this.UniqueID];
 			if (sChecked != null)
 			{
+				if (sChecked != TransformArray(this.CheckedValues)) nChanged++;
 				this.CheckedValues =TransformArray(sChecked);
 			}
 
@@ -1592,6 +1584,7 @@ namespace WebCtrl
 			string sSelectedItem = (string)postCollection[this.UniqueID + "_SelectedValue"];
 			if (sSelectedItem != null)
 			{
+				if (sSelectedItem != this.SelectItemValue) nChanged++;
 				this.SelectItemValue = sSelectedItem;
 			}
 
@@ -1601,7 +1594,7 @@ namespace WebCtrl
 			{
 				this.SelectedNavigateUrl = sNavigateUrl;
 			}
-			return 0;
+			return nChanged;
 		}//nReceiveCommonValue(NameValueCollection postCollection) End.
 		#endregion
 

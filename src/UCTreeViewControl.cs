@@ -1637,9 +1637,7 @@ namespace WebCtrl
 		{
 			receiveNameValue = postCollection ;
 
-            nReceiveCommonValue(postCollection);
-
-			return false;
+			return nReceiveCommonValue(postCollection) > 0;
 		}
 	
 		// 实现了IpostBackDataHandler

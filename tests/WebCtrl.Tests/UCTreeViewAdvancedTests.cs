@@ -38,7 +38,8 @@ namespace WebCtrl.Tests
 			html = Site.Post("UCTreeViewAdvanced.aspx", html, new Dictionary<string, string> {
 				{ "tree", "1,2,3,5" }, { "tree_SelectedValue", "3" }, { "tree_SelectedNavigateUrl", "Default.aspx?level=2" } });
 
-			Assert.Contains("checked: 1,2,3,5; selected: 3; url: Default.aspx?level=2", html);
+			Assert.Contains("checked: 1,2,3,5; selected: 3; url: Default.aspx?level=2 (changed)", html);
+			Assert.DoesNotContain("(changed)", Site.Post("UCTreeViewAdvanced.aspx", html, new Dictionary<string, string>()));
 		}
 
 		[Fact]

@@ -35,7 +35,9 @@ namespace WebCtrl.Tests
 			html = Site.Post("UCTreeViewControl.aspx", html, new Dictionary<string, string> {
 				{ "save", "Save" }, { "tree_Qty_2", "1,500" }, { "tree_Country_4", "NO" }, { "tree_City_4", "BGO" }, { "tree", "5" } });
 
-			Assert.Contains("checked: 5 | 1: 30 NO OSL | 2: 1500 NO BGO | 3: 4 IT ROM | 4: 20 NO BGO | 5: 2 NO OSL", html);
+			Assert.Contains("checked: 5 (changed) | 1: 30 NO OSL | 2: 1500 NO BGO | 3: 4 IT ROM | 4: 20 NO BGO | 5: 2 NO OSL", html);
+			// The same tick again is no change.
+			Assert.Contains("checked: 5 | 1:", Site.Post("UCTreeViewControl.aspx", html, new Dictionary<string, string> { { "save", "Save" } }));
 		}
 
 		[Fact]

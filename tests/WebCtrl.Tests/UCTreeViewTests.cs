@@ -41,7 +41,8 @@ namespace WebCtrl.Tests
 
 			Assert.Contains("treeNav checked: 1,2,4;", html);
 			Assert.Contains("<input id ='treeNav' type = hidden name ='treeNav' value ='1,2,4'>", html);
-			Assert.Contains("treeCmd checked: ;", html);
+			Assert.Contains("treeCmd checked: ; selected:  (changed)", html);
+			Assert.DoesNotContain("(changed)", Site.Post("UCTreeView.aspx", html, new Dictionary<string, string>()));
 		}
 
 		[Fact]
